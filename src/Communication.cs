@@ -62,7 +62,7 @@ namespace LorriLix
             return port != null;
         }
 
-        void FindSerialPort()
+        public void FindSerialPort()
         {
             port = new SerialPort();
             string[] coms = SerialPort.GetPortNames();
