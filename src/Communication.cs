@@ -99,11 +99,9 @@ namespace LorriLix
             {
                 port = new SerialPort(comname, 115200);
                 port.DataBits = 8;
-                port.DiscardNull = false;
                 port.DtrEnable = false;
                 port.Handshake = Handshake.None;
                 port.Parity = Parity.None;
-                port.ReceivedBytesThreshold = 1;
                 port.StopBits = StopBits.One;
                 port.ReadBufferSize = 4096;
                 port.WriteBufferSize = 2048;
