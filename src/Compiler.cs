@@ -470,6 +470,7 @@ namespace LorriLix
 		                           (ushort)(VT_READONLY), 
 		                           (ushort)(VT_READONLY),
 		                           (ushort)(VT_READONLY),
+		                           (ushort)(VT_READONLY),
 								   (ushort)(VT_FLASH), //BQ2A1
 								   (ushort)(VT_FLASH), //BQ2A2
 								   (ushort)(VT_FLASH), //BQ2B0

@@ -56,8 +56,8 @@ namespace LorriLix
         {
             string[] Entries;
             Compiler.GetVarList(out Entries, out MonitorIds, 1 | 2 | 4096, 0);
-            dgvMonitor.Rows.Add(2);
             ((DataGridViewComboBoxColumn)dgvMonitor.Columns[0]).Items.AddRange(Entries);
+            dgvMonitor.Rows.Add(2);
             dgvMonitor[0, 0].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor0var", "none");
             dgvMonitor[1, 0].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor0scale", "1.0");
             dgvMonitor[0, 1].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor1var", "none");

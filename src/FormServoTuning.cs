@@ -61,8 +61,8 @@ namespace LorriLix {
             // VarList and MonitorIds come back in parallel; combo item i corresponds to
             // MonitorIds[i] in UpdateMonitor.
             Compiler.GetVarList(out VarList, out MonitorIds, 4099, 0);
-            dgvMonitor.Rows.Add(2);
             ((DataGridViewComboBoxColumn)dgvMonitor.Columns[0]).Items.AddRange(VarList);
+            dgvMonitor.Rows.Add(2);
             dgvMonitor[0, 0].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor0var", "none");
             dgvMonitor[1, 0].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor0scale", "1.0");
             dgvMonitor[0, 1].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor1var", "none");

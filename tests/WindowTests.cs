@@ -1,0 +1,119 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace LorriLix.Tests
+{
+    /// <summary>
+    /// Each tool window opened from the main window's Tools menu, against the stand-in controller.
+    /// </summary>
+    public class WindowTests : WindowTest, IClassFixture<StandIn>
+    {
+        private readonly StandIn controller;
+
+        public WindowTests(StandIn controller)
+        {
+            this.controller = controller;
+        }
+
+        [Fact]
+        public void ShutterButtonSendsItsCommand()
+        {
+            Form1 main = Ui.Main(controller);
+            FormShutters f = Ui.Open<FormShutters>(main, main.shuttersToolStripMenuItem);
+
+            Ui.Find<Button>(f, "buttonShutter1Pos2").PerformClick();
+
+            Assert.Equal(new uint[] { 1, 2 }, Ui.ReadWords(920, 925));
+        }
+
+        [Fact]
+        public void Shutters2OpenLoopBoxSendsItsCommand()
+        {
+            Form1 main = Ui.Main(controller);
+            FormShutters2 f = Ui.Open<FormShutters2>(main, main.shutters2ToolStripMenuItem);
+
+            Ui.Find<CheckBox>(f, "checkBoxOpenLoop2").Checked = true;
+
+            Assert.Equal(new uint[] { 7, 1 }, Ui.ReadWords(930, 935));
+            Assert.Contains("Config 300 2 7 1 50 200", controller.Log);
+        }
+
+        [Fact]
+        public void AnalogInputsShowTheCellsAndFaultFlags()
+        {
+            Form1.Comm.WriteVars(new short[] { 30, 66, 908 }, new float[] { 1.25f, 7.5f, BitConverter.ToSingle(BitConverter.GetBytes(8u), 0) });
+            Form1 main = Ui.Main(controller);
+            AnalogInputs f = Ui.Open<AnalogInputs>(main, main.analogInputsToolStripMenuItem);
+            DataGridView grid = Ui.Find<DataGridView>(f, "dgvAin");
+
+            Ui.WaitFor(() => Equals(grid[1, 0].Value, 1.25f), "the AIN0 reading");
+
+            Assert.Equal(7.5f, grid[1, 15].Value);
+            Assert.Equal(true, grid[2, 3].Value);
+            Assert.Equal(false, grid[2, 0].Value);
+        }
+
+        [Fact]
+        public void OpenLoopConfigWritesWord900()
+        {
+            Form1 main = Ui.Main(controller);
+            FormOpenLoop f = Ui.Open<FormOpenLoop>(main, main.openLoopToolStripMenuItem);
+            DataGridView grid = Ui.Find<DataGridView>(f, "dgvConfig");
+            Ui.WaitFor(() => Equals(grid[1, 6].Value, "0"), "the configuration read from the controller");
+
+            grid[1, 0].Value = true;
+
+            Assert.Equal(0x80000u, Ui.ReadWords(900)[0]);
+        }
+
+        [Fact]
+        public void PositionLoopMovesToPosition1()
+        {
+            Form1 main = Ui.Main(controller);
+            FormPositionLoop f = Ui.Open<FormPositionLoop>(main, main.positionLoopToolStripMenuItem);
+            Ui.Find<TextBox>(f, "txtPos1").Text = "12.5";
+
+            Ui.Find<Button>(f, "buttonMoveTo1").PerformClick();
+
+            Assert.Equal(12.5f, Form1.Comm.ReadVar(9));
+            TextBox position = Ui.Find<TextBox>(f, "txtFPos");
+            Ui.WaitFor(() => position.Text.StartsWith("12.5"), "the position shown");
+        }
+
+        [Fact]
+        public void ServoTuningBiquadWritesItsCoefficients()
+        {
+            Form1 main = Ui.Main(controller);
+            FormServoTuning f = Ui.Open<FormServoTuning>(main, main.servoTuningToolStripMenuItem);
+            Biquad grid = Ui.Find<Biquad>(f, "dgvBiquad2");
+            Ui.WaitFor(() => Equals(grid[1, 2].Value, "?????"), "the coefficients read from the controller");
+
+            grid[1, 3].Value = "0.7";
+            grid[1, 2].Value = "100";
+
+            float[] written = Form1.Comm.ReadVars(new short[] { 67, 68, 69, 70, 71 });
+            Biquad check = new Biquad();
+            check.SetBqFactors(written, 0, 1, false);
+            Assert.Equal("100.0", check[1, 2].Value);
+            Assert.Equal("0.700", check[1, 3].Value);
+        }
+
+        [Fact]
+        public void PartAndSerialNumberDialogStoresBothDescriptors()
+        {
+            Form1 main = Ui.Main(controller);
+            Ui.WhenOpen<FormSetSerialNumber>(d =>
+            {
+                d.textPart.Text = "PN-7";
+                d.textSerial.Text = "SN-8";
+                Ui.Find<Button>(d, "buttonStore").PerformClick();
+            });
+
+            main.serialNumberToolStripMenuItem.PerformClick();
+
+            Assert.Contains("SetDescriptor 2 'PN-7'", controller.Log);
+            Assert.Contains("SetDescriptor 3 'SN-8'", controller.Log);
+        }
+    }
+}
