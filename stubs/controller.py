@@ -98,7 +98,7 @@ class Controller:
             return True, b'', 'Move %g' % struct.unpack('<f', position)[0]
         if command in (7, 17, 18, 20, 21, 23):
             names = {7: 'OpenLoop', 17: 'Enable', 18: 'Disable', 20: 'Monitor', 21: 'MonitorAddr', 23: 'Kill'}
-            return True, b'', names[command] + ' ' + p.hex()
+            return True, b'', (names[command] + ' ' + p.hex()).strip()
         if command == 19:  # Info
             return True, VERSION + struct.pack('<I', SERIAL) + APPLICATION, 'Info'
         if command == 55:  # GetDescriptor

@@ -150,7 +150,7 @@ namespace LorriLix.Tests
             main.killToolStripMenuItem.PerformClick();
 
             Ui.WaitFor(() => button.Text == "Back-Force with Delay", "the back-and-forth to stop");
-            Assert.Contains("Kill ", controller.Log);
+            Assert.Contains("Kill", controller.Log);
         }
     }
 }

@@ -87,16 +87,20 @@ namespace LorriLix.Tests
             Form1 main = Ui.Main(controller);
             FormServoTuning f = Ui.Open<FormServoTuning>(main, main.servoTuningToolStripMenuItem);
             Biquad grid = Ui.Find<Biquad>(f, "dgvBiquad2");
-            Ui.WaitFor(() => Equals(grid[1, 2].Value, "?????"), "the coefficients read from the controller");
+            Ui.WaitFor(() => !Equals(grid[1, 2].Value, ""), "the coefficients read from the controller");
 
-            grid[1, 3].Value = "0.7";
-            grid[1, 2].Value = "100";
+            // The window keeps the last type in the settings; the change to Notch is always one.
+            grid[1, 1].Value = "Native";
+            grid[1, 1].Value = "Notch";
+            Assert.Equal(new object[] { "?????", "?????", "?????" }, new[] { grid[1, 2].Value, grid[1, 3].Value, grid[1, 4].Value });
+            grid[1, 3].Value = "50";
+            grid[1, 4].Value = "0.1";
+            grid[1, 2].Value = "200";
 
-            float[] written = Form1.Comm.ReadVars(new short[] { 67, 68, 69, 70, 71 });
             Biquad check = new Biquad();
-            check.SetBqFactors(written, 0, 1, false);
-            Assert.Equal("100.0", check[1, 2].Value);
-            Assert.Equal("0.700", check[1, 3].Value);
+            check.SetBqType("Notch");
+            check.SetBqFactors(Form1.Comm.ReadVars(new short[] { 67, 68, 69, 70, 71 }), 0, 1, false);
+            Assert.Equal(new object[] { "200.0", "50.0", "0.10" }, new[] { check[1, 2].Value, check[1, 3].Value, check[1, 4].Value });
         }
 
         [Fact]
