@@ -191,7 +191,8 @@ namespace LorriLix
 		#region Program
 		/// <summary>
 		/// A compile error names its 1-based line in Data["Line"]; that line is selected so it can
-		/// be mended, and nothing is sent.
+		/// be mended, and nothing is sent. A few errors, such as a hex number out of range, name
+		/// no line.
 		/// </summary>
 		private void downloadToolStripMenuItem_Click(object sender, EventArgs e)
 		{
@@ -202,10 +203,13 @@ namespace LorriLix
 			}
 			catch (Exception ex)
 			{
-				int Line = (int)ex.Data["Line"] - 1;
-				int Start = textProgram.GetFirstCharIndexFromLine(Line);
-				if (Start >= 0)
-					textProgram.Select(Start, textProgram.Lines[Line].Length);
+				if (ex.Data["Line"] is int)
+				{
+					int Line = (int)ex.Data["Line"] - 1;
+					int Start = textProgram.GetFirstCharIndexFromLine(Line);
+					if (Start >= 0)
+						textProgram.Select(Start, textProgram.Lines[Line].Length);
+				}
 				MessageBox.Show(ex.Message, "Compile error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				textProgram.Focus();
 				return;

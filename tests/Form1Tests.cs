@@ -70,6 +70,19 @@ namespace LorriLix.Tests
         }
 
         [Fact]
+        public void ScriptErrorWithoutALineIsShownAndDownloadsNothing()
+        {
+            Form1 main = Ui.Main(controller);
+            main.textProgram.Text = "move 0x1FFFFFFFFFFFFFFFF\r\n";
+            int sent = controller.Log.Length;
+
+            main.downloadToolStripMenuItem.PerformClick();
+
+            Assert.Single(Ui.Messages);
+            Assert.Equal(sent, controller.Log.Length);
+        }
+
+        [Fact]
         public void InfoShowsWhatTheControllerAnswered()
         {
             Form1 main = Ui.Main(controller);
