@@ -247,7 +247,7 @@ namespace LorriLix
 					// The float holds the word's raw bits; GetBytes and ToUInt32 reinterpret them
 					// without numeric conversion.
 					uint p = BitConverter.ToUInt32(BitConverter.GetBytes(s[0]), 0);
-					p &= 0x7FF4FFFFU;
+					p &= 0x7FF2FFFFU;
 					if (Convert.ToBoolean(dgvConfig[1, 0].FormattedValue))
 						p |= 0x80000;
 					if (Convert.ToBoolean(dgvConfig[1, 1].FormattedValue))

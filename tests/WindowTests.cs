@@ -63,6 +63,9 @@ namespace LorriLix.Tests
             Ui.WaitFor(() => Equals(grid[1, 6].Value, "0"), "the configuration read from the controller");
 
             grid[1, 0].Value = true;
+            grid[1, 1].Value = true;
+            Assert.Equal(0xC0000u, Ui.ReadWords(900)[0]);
+            grid[1, 1].Value = false;
 
             Assert.Equal(0x80000u, Ui.ReadWords(900)[0]);
         }
