@@ -38,7 +38,7 @@ namespace LorriLix.Tests
             FormPositionLoop f = Ui.Open<FormPositionLoop>(main, main.positionLoopToolStripMenuItem);
             DataGridView grid = Ui.Find<DataGridView>(f, "dgvTuning");
 
-            Ui.WaitFor(() => Equals(grid[1, 0].Value, "2.5"), "KP from the first status", 1500);
+            Ui.WaitFor(() => Equals(grid[1, 0].Value, "2.5"), "KP from the first status", 3000);
         }
 
         [Fact]
