@@ -60,13 +60,13 @@ namespace LorriLix.Tests
         {
             Form1 main = Ui.Main(controller);
             main.textProgram.Text = "move 1\r\nV1 = 2\r\nAIN15 = 3\r\nmove 2\r\n";
-            int sent = controller.Log.Length;
+            byte[] held = Form1.Comm.ReadProgram();
 
             main.downloadToolStripMenuItem.PerformClick();
 
             Assert.Equal(new[] { "Assignment to read-only variable in line 3" }, Ui.Messages);
             Assert.Equal("AIN15 = 3", main.textProgram.SelectedText);
-            Assert.Equal(sent, controller.Log.Length);
+            Assert.Equal(held, Form1.Comm.ReadProgram());
         }
 
         [Fact]
@@ -74,12 +74,12 @@ namespace LorriLix.Tests
         {
             Form1 main = Ui.Main(controller);
             main.textProgram.Text = "move 0x1FFFFFFFFFFFFFFFF\r\n";
-            int sent = controller.Log.Length;
+            byte[] held = Form1.Comm.ReadProgram();
 
             main.downloadToolStripMenuItem.PerformClick();
 
             Assert.Single(Ui.Messages);
-            Assert.Equal(sent, controller.Log.Length);
+            Assert.Equal(held, Form1.Comm.ReadProgram());
         }
 
         [Fact]
@@ -107,7 +107,7 @@ namespace LorriLix.Tests
             uint target, start;
             Assert.Equal(image, FlashData.DecodeS19(File.ReadAllLines(export), out target, out start));
             Assert.Equal(FlashData.targetPiccoloFlash, target);
-            Assert.Contains("ValidateFlash area 1", controller.Log);
+            Ui.WaitFor(() => controller.Log.Contains("ValidateFlash area 1"), "the image to be validated");
         }
 
         [Fact]
@@ -118,12 +118,12 @@ namespace LorriLix.Tests
             string import = Path.GetTempFileName();
             File.WriteAllText(import, FlashData.EncodeS19(image, FlashData.targetPiccoloFlash, 0));
             Form1 main = Ui.Main(controller);
-            int sent = controller.Log.Length;
+            byte[] held = Form1.Comm.ReadFlash(1);
 
             main.ImportS19(import);
 
             Assert.Single(Ui.Messages);
-            Assert.Equal(sent, controller.Log.Length);
+            Assert.Equal(held, Form1.Comm.ReadFlash(1));
         }
 
         [Fact]
@@ -163,7 +163,7 @@ namespace LorriLix.Tests
             main.killToolStripMenuItem.PerformClick();
 
             Ui.WaitFor(() => button.Text == "Back-Force with Delay", "the back-and-forth to stop");
-            Assert.Contains("Kill", controller.Log);
+            Ui.WaitFor(() => controller.Log.Contains("Kill"), "the Kill command");
         }
     }
 }

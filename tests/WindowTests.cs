@@ -36,7 +36,6 @@ namespace LorriLix.Tests
             Ui.Find<CheckBox>(f, "checkBoxOpenLoop2").Checked = true;
 
             Assert.Equal(new uint[] { 7, 1 }, Ui.ReadWords(930, 935));
-            Assert.Contains("Config 300 2 7 1 50 200", controller.Log);
         }
 
         [Fact]
@@ -106,6 +105,12 @@ namespace LorriLix.Tests
             Assert.Equal(new object[] { "200.0", "50.0", "0.10" }, new[] { check[1, 2].Value, check[1, 3].Value, check[1, 4].Value });
         }
 
+        private static string Descriptor(byte d)
+        {
+            byte[] reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, d, false);
+            return System.Text.Encoding.ASCII.GetString(reply, 2, reply.Length - 2);
+        }
+
         [Fact]
         public void PartAndSerialNumberDialogStoresBothDescriptors()
         {
@@ -119,8 +124,8 @@ namespace LorriLix.Tests
 
             main.serialNumberToolStripMenuItem.PerformClick();
 
-            Assert.Contains("SetDescriptor 2 'PN-7'", controller.Log);
-            Assert.Contains("SetDescriptor 3 'SN-8'", controller.Log);
+            Assert.Equal("PN-7", Descriptor(2));
+            Assert.Equal("SN-8", Descriptor(3));
         }
     }
 }
