@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace LorriLix.Tests
@@ -91,9 +90,7 @@ namespace LorriLix.Tests
         {
             Assert.NotNull(comm.SetDescriptor(3, "SN-0042"));
 
-            byte[] reply = comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, 3, false);
-
-            Assert.Equal("SN-0042", Encoding.ASCII.GetString(reply, 2, reply.Length - 2));
+            Assert.Equal("SN-0042", Ui.Descriptor(3));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -156,6 +157,15 @@ namespace LorriLix.Tests
         public static T Find<T>(Control form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// Reads a descriptor's text back from the controller.
+        /// </summary>
+        public static string Descriptor(byte d)
+        {
+            byte[] reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, d, false);
+            return Encoding.ASCII.GetString(reply, 2, reply.Length - 2);
         }
 
         /// <summary>

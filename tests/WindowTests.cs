@@ -105,12 +105,6 @@ namespace LorriLix.Tests
             Assert.Equal(new object[] { "200.0", "50.0", "0.10" }, new[] { check[1, 2].Value, check[1, 3].Value, check[1, 4].Value });
         }
 
-        private static string Descriptor(byte d)
-        {
-            byte[] reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, d, false);
-            return System.Text.Encoding.ASCII.GetString(reply, 2, reply.Length - 2);
-        }
-
         [Fact]
         public void PartAndSerialNumberDialogStoresBothDescriptors()
         {
@@ -124,8 +118,8 @@ namespace LorriLix.Tests
 
             main.serialNumberToolStripMenuItem.PerformClick();
 
-            Assert.Equal("PN-7", Descriptor(2));
-            Assert.Equal("SN-8", Descriptor(3));
+            Assert.Equal("PN-7", Ui.Descriptor(2));
+            Assert.Equal("SN-8", Ui.Descriptor(3));
         }
     }
 }
