@@ -88,9 +88,12 @@ class Controller:
             if var == 300:  # shutter command {shutter, command, position, ...}
                 base = 920 + 10 * (int(values[0]) - 1)
                 self.set_int(base, values[1])
-                self.set_int(base + 5, values[2])
-            else:
+                if int(values[1]) != 7:  # open loop {7, enable, pwm, time} leaves the position
+                    self.set_int(base + 5, values[2])
+            elif 900 <= var <= 925 or 930 <= var <= 935:  # words the program reads as bits
                 self.set_int(var, values[0])
+            else:
+                self.cells[var] = struct.pack('<f', values[0])
             return True, b'', 'Config %d %s' % (var, ' '.join('%g' % v for v in values))
         if command == 1:  # Move
             position = p[0:4]

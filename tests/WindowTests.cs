@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -33,9 +34,26 @@ namespace LorriLix.Tests
             Form1 main = Ui.Main(controller);
             FormShutters2 f = Ui.Open<FormShutters2>(main, main.shutters2ToolStripMenuItem);
 
+            Ui.Find<Button>(f, "buttonShutter2Pos2").PerformClick();
+
             Ui.Find<CheckBox>(f, "checkBoxOpenLoop2").Checked = true;
 
-            Assert.Equal(new uint[] { 7, 1 }, Ui.ReadWords(930, 935));
+            Assert.Equal(new uint[] { 7, 2 }, Ui.ReadWords(930, 935));
+        }
+
+        [Fact]
+        public void Shutters2DimIsClampedAndReadBack()
+        {
+            Form1 main = Ui.Main(controller);
+            FormShutters2 f = Ui.Open<FormShutters2>(main, main.shutters2ToolStripMenuItem);
+            TextBox box = Ui.Find<TextBox>(f, "textBoxTsDim2");
+            box.Text = "45";
+
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+            box.Text = "";
+
+            Ui.WaitFor(() => box.Text != "", "the dim read back");
+            Assert.Equal("31", box.Text);
         }
 
         [Fact]
