@@ -203,15 +203,15 @@ namespace LorriLix
                         a = (float)(2 * Math.PI * f * r);
                         // b is reused here. Up to this line it held the notch width; from here on
                         // it is the shared denominator. a1 is the attenuation and only scales the
-                        // pole damping.
-                        b = 4 + 2 * a1 / d * a + a * a;
+                        // zero damping.
+                        b = 4 + 2 / d * a + a * a;
                         TuneVals[4] = (-8 + 2 * a * a) / b;
-                        TuneVals[5] = (4 - 2 * a1 / d * a + a * a) / b;
-                        // The numerator keeps full damping 1/d while the poles use a1/d. The gain
+                        TuneVals[5] = (4 - 2 / d * a + a * a) / b;
+                        // The poles keep full damping 1/d while the numerator uses a1/d. The gain
                         // at f is therefore a1, and the gain far from f is 1.
-                        TuneVals[6] = (4 + 2 / d * a + a * a) / b;
+                        TuneVals[6] = (4 + 2 * a1 / d * a + a * a) / b;
                         TuneVals[7] = (-8 + 2 * a * a) / b;
-                        TuneVals[8] = (4 - 2 / d * a + a * a) / b;
+                        TuneVals[8] = (4 - 2 * a1 / d * a + a * a) / b;
                     }
                     catch { }
                     break;
@@ -335,12 +335,13 @@ namespace LorriLix
                                 w = (float)Math.Sqrt(w / 2);
                                 Dz = (b0 - b2) * q;
                                 Fn = (float)(w / Period / 2 / Math.PI);
-                                // Dz = (b0 - b2)*q = 8a/d. This gives width = Fn/d = Fn*Dz/(8w)·2,
-                                // and attenuation = (1 - a2)*q/Dz = a1.
-                                Fw = Fn * Dz / w / 4;
+                                // (1 - a2)*q = 4a/d and Dz = (b0 - b2)*q = 4a*a1/d. This gives width
+                                // = Fn/d = Fn*(1 - a2)*q/(4w), and attenuation = Dz/((1 - a2)*q) =
+                                // a1.
+                                Fw = Fn * (1 - a2) * q / w / 4;
                                 s0 = Fn.ToString("F1");
                                 s1 = Fw.ToString("F1");
-                                s2 = ((1 - a2) * q / Dz).ToString("F2");
+                                s2 = (Dz / ((1 - a2) * q)).ToString("F2");
                             }
                         }
                     }

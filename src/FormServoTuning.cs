@@ -165,12 +165,13 @@ namespace LorriLix {
 
                         float qrp = Wp / Q;
                         Wp2 = (float)(2 * Math.PI * Wp * Wz2); //Wp2 is normalized.
-                        a0 = 4 + 2 * fs / qrp * Wp2 + Wp2 * Wp2;
+                        // fs scales the zero damping only, so the gain at the notch is fs.
+                        a0 = 4 + 2 / qrp * Wp2 + Wp2 * Wp2;
                         TuneVals[iBqVars + 0] = (-8 + 2 * Wp2 * Wp2) / a0;                 //a1
-                        TuneVals[iBqVars + 1] = (4 - 2 * fs / qrp * Wp2 + Wp2 * Wp2) / a0; //a2
-                        TuneVals[iBqVars + 2] = (4 + 2 / qrp * Wp2 + Wp2 * Wp2) / a0;      //b0
+                        TuneVals[iBqVars + 1] = (4 - 2 / qrp * Wp2 + Wp2 * Wp2) / a0;      //a2
+                        TuneVals[iBqVars + 2] = (4 + 2 * fs / qrp * Wp2 + Wp2 * Wp2) / a0; //b0
                         TuneVals[iBqVars + 3] = (-8 + 2 * Wp2 * Wp2) / a0;                 //b1
-                        TuneVals[iBqVars + 4] = (4 - 2 / qrp * Wp2 + Wp2 * Wp2) / a0;      //b2
+                        TuneVals[iBqVars + 4] = (4 - 2 * fs / qrp * Wp2 + Wp2 * Wp2) / a0; //b2
                     } catch {
                     }
                     break;
@@ -290,10 +291,11 @@ namespace LorriLix {
                                 float tanWzTs = (b0 - b2) * r;
                                 float fNotch = (float)(tanWpTs / Wz2 / 2 / Math.PI);
                                 fn = fNotch.ToString("F1");
-                                // tanWzTs = 4*Wp2/qrp, so this yields Q and the next line yields
-                                // fs, matching rows 7 and 8 as entered.
-                                qd = (fNotch * tanWzTs / tanWpTs / 4).ToString("F1");
-                                qn = ((1 - a2) * r / tanWzTs).ToString("F2");
+                                // (1 - a2)*r = 4*Wp2/qrp and tanWzTs = fs times that, so this
+                                // yields Q and the next line yields fs, matching rows 7 and 8 as
+                                // entered.
+                                qd = (fNotch * (1 - a2) * r / tanWpTs / 4).ToString("F1");
+                                qn = (tanWzTs / ((1 - a2) * r)).ToString("F2");
                             }
                         }
                     }

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace LorriLix.Tests
@@ -41,6 +42,30 @@ namespace LorriLix.Tests
 
             Assert.Equal(parameters, Shown(shown));
             Assert.True(shown.GetEnable());
+        }
+
+        /// <summary>
+        /// The gain of the coefficients a1, a2, b0, b1, b2 at vals[index..] at the frequency that
+        /// the bilinear transform maps a design frequency of f Hz to, the period in ms.
+        /// </summary>
+        internal static double Gain(float[] vals, int index, double f, double periodMs)
+        {
+            double w = 2 * Math.Atan(Math.PI * f * periodMs * 1e-3);
+            double nr = vals[index + 2] + vals[index + 3] * Math.Cos(w) + vals[index + 4] * Math.Cos(2 * w);
+            double ni = vals[index + 3] * Math.Sin(w) + vals[index + 4] * Math.Sin(2 * w);
+            double dr = 1 + vals[index] * Math.Cos(w) + vals[index + 1] * Math.Cos(2 * w);
+            double di = vals[index] * Math.Sin(w) + vals[index + 1] * Math.Sin(2 * w);
+            return Math.Sqrt((nr * nr + ni * ni) / (dr * dr + di * di));
+        }
+
+        [Fact]
+        public void NotchGainAtItsResonanceIsTheAttenuation()
+        {
+            float[] vals = new float[5];
+
+            Grid("Notch", "200", "50", "0.1").GetBqFactors(ref vals, 0, 1);
+
+            Assert.InRange(Gain(vals, 0, 200, 1), 0.099, 0.101);
         }
 
         [Fact]

@@ -102,6 +102,27 @@ namespace LorriLix.Tests
         }
 
         [Fact]
+        public void PositionLoopNotchGainAtItsResonanceIsTheAttenuation()
+        {
+            Form1 main = Ui.Main(controller);
+            FormPositionLoop f = Ui.Open<FormPositionLoop>(main, main.positionLoopToolStripMenuItem);
+            DataGridView grid = Ui.Find<DataGridView>(f, "dgvTuning");
+            Ui.WaitFor(() => grid.RowCount > 6 && !Equals(grid[1, 6].Value, ""), "the coefficients read from the controller");
+
+            // The window keeps the last type in the settings; the change to Notch is always one.
+            grid[1, 5].Value = "Full Biquad";
+            grid[1, 5].Value = "Notch";
+            grid[1, 7].Value = "50";
+            grid[1, 8].Value = "0.1";
+            grid[1, 6].Value = "200";
+
+            Assert.InRange(BiquadTests.Gain(Form1.Comm.ReadVars(new short[] { 17, 18, 19, 20, 21 }), 0, 200, 1), 0.099, 0.101);
+            grid[1, 5].Value = "Full Biquad";
+            grid[1, 5].Value = "Notch";
+            Assert.Equal(new object[] { "200.0", "50.0", "0.10" }, new[] { grid[1, 6].Value, grid[1, 7].Value, grid[1, 8].Value });
+        }
+
+        [Fact]
         public void ServoTuningBiquadWritesItsCoefficients()
         {
             Form1 main = Ui.Main(controller);
