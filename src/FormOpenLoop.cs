@@ -277,7 +277,17 @@ namespace LorriLix
 			}
 			if (n >= 6)
 			{
-				float v = Convert.ToSingle(dgvConfig[1, n].Value.ToString());
+				float v;
+				// Text that does not parse is not written; the next Synchronize shows the
+				// controller's value again.
+				try
+				{
+					v = Convert.ToSingle(dgvConfig[1, n].Value.ToString());
+				}
+				catch
+				{
+					return;
+				}
 				// Row 6 maps to ConfVars[3], so row n uses index n - 3.
 				Form1.Comm.WriteVar(ConfVars[n - 6 + 3], v);
 			}

@@ -505,8 +505,9 @@ namespace LorriLix
                     Form1.ResetStatus();
                     // Bit 3 of status word 0 marks that the queue must be triggered by hand.
                     // bgBackAndForce waits for this bit to clear before each pause. Status is null
-                    // until StatusChanged has delivered a non-null array.
-                    Status[0] |= 0x8; // remember to manually motion_trig_queue
+                    // until StatusChanged has delivered a non-null array, and then left so.
+                    if (Status != null)
+                        Status[0] |= 0x8; // remember to manually motion_trig_queue
                 }
                 bgBackAndForce.RunWorkerAsync(Pars);
             }
@@ -566,7 +567,13 @@ namespace LorriLix
         {
             if (e.RowIndex < 4) // One of the loop tuning variables
             {
-                TuneVals[e.RowIndex] = Convert.ToSingle(dgvTuning[1, e.RowIndex].Value.ToString());
+                // Text that does not parse is not written; the next Synchronize shows the
+                // controller's value again.
+                try
+                {
+                    TuneVals[e.RowIndex] = Convert.ToSingle(dgvTuning[1, e.RowIndex].Value.ToString());
+                }
+                catch { return; }
                 Form1.Comm.WriteVar(TuneVars[e.RowIndex], TuneVals[e.RowIndex]);
             }
             else if (e.RowIndex == 4) // The Biquad enable flag
@@ -739,9 +746,8 @@ namespace LorriLix
         //--------------------------------------------------------------------------------------------
         private void dgvMonitorFactor_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Only digits and '.' reach the box. Backspace is blocked too, and '\r' is still
-            // committed.
-            e.Handled = (!Char.IsDigit(e.KeyChar) && (e.KeyChar != '.'));
+            // Only digits, '.' and Backspace reach the box, and '\r' is still committed.
+            e.Handled = (!Char.IsDigit(e.KeyChar) && (e.KeyChar != '.') && (e.KeyChar != '\b'));
             if (e.KeyChar.ToString() == "\r") dgvMonitor.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
         //--------------------------------------------------------------------------------------------
@@ -798,7 +804,12 @@ namespace LorriLix
             dgvMotionPars.CellValueChanged -= dgvMotionPars_CellValueChanged;
             for (int i = 0; i < dgvMotionPars.Rows.Count; i++)
             {
-                dgvMotionPars[1, i].Value = Convert.ToString(Form1.Comm.ReadVar(MotionPars[i]));
+                // A read that fails leaves the cell as it was.
+                try
+                {
+                    dgvMotionPars[1, i].Value = Convert.ToString(Form1.Comm.ReadVar(MotionPars[i]));
+                }
+                catch { }
             }
             dgvMotionPars.CellValueChanged += dgvMotionPars_CellValueChanged;
             float ee = ConfVals[0];
@@ -809,17 +820,23 @@ namespace LorriLix
         //--------------------------------------------------------------------------------------------       
         private void dgvMotionPars_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            float f = Convert.ToSingle(dgvMotionPars[1, e.RowIndex].Value.ToString());
+            float f;
+            // Text that does not parse is not written, as in the tuning grid.
+            try
+            {
+                f = Convert.ToSingle(dgvMotionPars[1, e.RowIndex].Value.ToString());
+            }
+            catch { return; }
             Form1.Comm.WriteVar(MotionPars[e.RowIndex], f);
         }
         //--------------------------------------------------------------------------------------------
         private void FormPositionLoop_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode.ToString() == "1")
+            if (e.KeyCode == Keys.D1 || e.KeyCode == Keys.NumPad1)
             {
                 buttonMoveTo1_Click(sender, null);
             }
-            else if (e.KeyCode.ToString() == "2")
+            else if (e.KeyCode == Keys.D2 || e.KeyCode == Keys.NumPad2)
             {
                 buttonMoveTo2_Click(sender, null);
             }
@@ -848,7 +865,8 @@ namespace LorriLix
             {
                 ConfVals[i] = Convert.ToSingle(dgvConfig[1, i].Value.ToString());
             }
-            catch { ConfVals[i] = 0; }
+            // Text that does not parse is not written, as in the tuning grid.
+            catch { return; }
             Form1.Comm.WriteVar(ConfVars[i], ConfVals[i]);
         }
         //--------------------------------------------------------------------------------------------

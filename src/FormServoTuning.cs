@@ -430,8 +430,9 @@ namespace LorriLix {
                     Form1.Comm.ExecuteCommand(1, 0, Params[0], true);
                     Form1.ResetStatus();
                     // Sets bit value 8 in the local status copy, the same bit the worker polls on
-                    // the controller.
-                    Status[0] |= 8u;
+                    // the controller, when there is a copy.
+                    if (Status != null)
+                        Status[0] |= 8u;
                 }
                 bgBackAndForce.RunWorkerAsync(Params);
             } else {
@@ -497,7 +498,13 @@ namespace LorriLix {
 
         private void dgvTuning_CellValueChanged(object sender, DataGridViewCellEventArgs e) {
             if (e.RowIndex < nLoopVars) {
-                TuneVals[e.RowIndex] = Convert.ToSingle(dgvTuning[1, e.RowIndex].Value.ToString());
+                // Text that does not parse is not written; the next Synchronize shows the
+                // controller's value again.
+                try {
+                    TuneVals[e.RowIndex] = Convert.ToSingle(dgvTuning[1, e.RowIndex].Value.ToString());
+                } catch {
+                    return;
+                }
                 Form1.Comm.WriteVar(TuneVars[e.RowIndex], TuneVals[e.RowIndex]);
             } else if (e.RowIndex == nLoopVars) { // 4th Biquad Enable selection
                 float[] Value = Form1.Comm.ReadVars(new short[] { 900 });
@@ -625,7 +632,7 @@ namespace LorriLix {
         }
 
         private void dgvMonitorFactor_KeyPress(object sender, KeyPressEventArgs e) {
-            e.Handled = !(Char.IsDigit(e.KeyChar) || e.KeyChar == '.');
+            e.Handled = !(Char.IsDigit(e.KeyChar) || e.KeyChar == '.' || e.KeyChar == '\b');
             if (e.KeyChar.ToString() == "\r") dgvMonitor.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
@@ -650,11 +657,11 @@ namespace LorriLix {
             // are not sent straight back to the controller.
             dgvTuning.CellValueChanged -= new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvTuning_CellValueChanged);
 
-            // If the read fails, an all-zero array of nTuneVars is used, so both enable bits read
-            // as clear.
+            // If the read fails, an all-zero array as long as TuneVars is used, so both enable bits
+            // read as clear.
             TuneVals = Form1.Comm.ReadVars(TuneVars);
             if (TuneVals == null)
-                TuneVals = new float[nTuneVars];
+                TuneVals = new float[TuneVars.Length];
             for (int i = 0; i < nLoopVars; i++) {
                 dgvTuning[1, i].Value = TuneVals[i].ToString();
             }
@@ -681,7 +688,11 @@ namespace LorriLix {
 
             dgvMotionPars.CellValueChanged -= new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvMotionPars_CellValueChanged);
             for (int i = 0; i < dgvMotionPars.Rows.Count; i++) {
-                dgvMotionPars[1, i].Value = Form1.Comm.ReadVar(MotionPars[i]).ToString();
+                // A read that fails leaves the cell as it was.
+                try {
+                    dgvMotionPars[1, i].Value = Form1.Comm.ReadVar(MotionPars[i]).ToString();
+                } catch {
+                }
             }
             dgvMotionPars.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvMotionPars_CellValueChanged);
 
@@ -697,14 +708,20 @@ namespace LorriLix {
         }
 
         private void dgvMotionPars_CellValueChanged(object sender, DataGridViewCellEventArgs e) {
-            float Var = Convert.ToSingle(dgvMotionPars[1, e.RowIndex].Value.ToString());
+            float Var;
+            // Text that does not parse is not written, as in the tuning grid.
+            try {
+                Var = Convert.ToSingle(dgvMotionPars[1, e.RowIndex].Value.ToString());
+            } catch {
+                return;
+            }
             Form1.Comm.WriteVar(MotionPars[e.RowIndex], Var);
         }
 
         private void FormPositionLoop_KeyDown(object sender, KeyEventArgs e) {
-            if (e.KeyCode.ToString() == "1") {
+            if (e.KeyCode == Keys.D1 || e.KeyCode == Keys.NumPad1) {
                 buttonMoveTo1_Click(sender, null);
-            } else if (e.KeyCode.ToString() == "2") {
+            } else if (e.KeyCode == Keys.D2 || e.KeyCode == Keys.NumPad2) {
                 buttonMoveTo2_Click(sender, null);
             }
         }
@@ -726,10 +743,10 @@ namespace LorriLix {
         private void dgvConfig_CellValueChanged(object sender, DataGridViewCellEventArgs e) {
             int i = e.RowIndex;
             try {
-                // Text that does not parse is written to the controller as 0.
                 ConfVals[i] = Convert.ToSingle(dgvConfig[1, i].Value.ToString());
             } catch {
-                ConfVals[i] = 0;
+                // Text that does not parse is not written, as in the tuning grid.
+                return;
             }
             Form1.Comm.WriteVar(ConfVars[i], ConfVals[i]);
         }

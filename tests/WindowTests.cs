@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -85,6 +86,9 @@ namespace LorriLix.Tests
             grid[1, 1].Value = false;
 
             Assert.Equal(0x80000u, Ui.ReadWords(900)[0]);
+            float doffs = Form1.Comm.ReadVar(53);
+            grid[1, 7].Value = "x";
+            Assert.Equal(doffs, Form1.Comm.ReadVar(53));
         }
 
         [Fact]
@@ -120,6 +124,63 @@ namespace LorriLix.Tests
             grid[1, 5].Value = "Full Biquad";
             grid[1, 5].Value = "Notch";
             Assert.Equal(new object[] { "200.0", "50.0", "0.10" }, new[] { grid[1, 6].Value, grid[1, 7].Value, grid[1, 8].Value });
+        }
+
+        [Fact]
+        public void PositionLoopBackAndForthStartsWithoutAStatus()
+        {
+            Form1 main = Ui.Main(controller);
+            FormPositionLoop f = Ui.Open<FormPositionLoop>(main, main.positionLoopToolStripMenuItem);
+            Button button = Ui.Find<Button>(f, "buttonBackAndForce");
+            Ui.Find<TextBox>(f, "txtPos1").Text = "3";
+            // As the main window reports a status that it could not read.
+            f.StatusChanged(null);
+
+            button.PerformClick();
+
+            Assert.Equal("Stop", button.Text);
+            Ui.WaitFor(() => controller.Log.Contains("Move 3"), "the first move");
+            button.PerformClick();
+            Ui.WaitFor(() => button.Text == "Back-Force with Delay", "the back-and-forth to stop");
+        }
+
+        [Theory]
+        [InlineData("positionLoopToolStripMenuItem")]
+        [InlineData("servoTuningToolStripMenuItem")]
+        public void TuningCellsThatDoNotParseWriteNothing(string item)
+        {
+            short[] ids = { 13, 1, 40 }; // KP, VEL and DZMIN: rows 0, 0 and 1 of the three grids
+            Form1.Comm.WriteVars(ids, new float[] { 2, 3, 4 });
+            Form1 main = Ui.Main(controller);
+            Form f = Ui.Open<Form>(main, (ToolStripMenuItem)typeof(Form1).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main));
+            DataGridView tuning = Ui.Find<DataGridView>(f, "dgvTuning"), motion = Ui.Find<DataGridView>(f, "dgvMotionPars"), config = Ui.Find<DataGridView>(f, "dgvConfig");
+            Ui.WaitFor(() => Equals(tuning[1, 0].Value, "2") && Equals(motion[1, 0].Value, "3") && Equals(config[1, 1].Value, "4"), "the values read from the controller");
+
+            tuning[1, 0].Value = "x";
+            motion[1, 0].Value = "x";
+            config[1, 1].Value = "x";
+
+            Assert.Equal(new float[] { 2, 3, 4 }, Form1.Comm.ReadVars(ids));
+        }
+
+        [Fact]
+        public void ServoTuningSynchronizesWhenTheControllerDoesNotAnswer()
+        {
+            Form1 main = Ui.Main(controller);
+            FormServoTuning f = Ui.Open<FormServoTuning>(main, main.servoTuningToolStripMenuItem);
+            f.StatusChanged(null);
+
+            Communication.port.Close();
+            try
+            {
+                f.StatusChanged(new uint[2]);
+            }
+            finally
+            {
+                Form1.Comm.ReopenPort();
+            }
+
+            Assert.Equal("0", Ui.Find<DataGridView>(f, "dgvConfig")[1, 0].Value);
         }
 
         [Fact]
