@@ -249,25 +249,29 @@ namespace LorriLix
                 }
 
             // Slow commands get their table timeout and a wait cursor. The finally block always
-            // puts back the previous timeout and cursor, even when the exchange throws.
-            int to = port.ReadTimeout;
-            Cursor c = Cursor.Current;                        
+            // puts back the previous timeout and cursor, even when the exchange throws. The lock
+            // keeps another thread's command from saving or restoring the timeout in between.
+            lock (this)
+            {
+                int to = port.ReadTimeout;
+                Cursor c = Cursor.Current;                        
 
-            // Command bytes past the end of the table keep the current timeout.
-            if ((command < ComTable.Length) && (ComTable[command].Timeout != 0))
-            {
-                port.ReadTimeout = ComTable[command].Timeout;
-                Cursor.Current = Cursors.WaitCursor;
-            }
+                // Command bytes past the end of the table keep the current timeout.
+                if ((command < ComTable.Length) && (ComTable[command].Timeout != 0))
+                {
+                    port.ReadTimeout = ComTable[command].Timeout;
+                    Cursor.Current = Cursors.WaitCursor;
+                }
 
-            try
-            {
-                return ExecuteCommand(commands, (byte)n);
-            }
-            finally
-            {
-                port.ReadTimeout = to;
-                Cursor.Current = c;
+                try
+                {
+                    return ExecuteCommand(commands, (byte)n);
+                }
+                finally
+                {
+                    port.ReadTimeout = to;
+                    Cursor.Current = c;
+                }
             }
         }
 
@@ -789,12 +793,14 @@ namespace LorriLix
         /// <summary>
         /// The WriteFlash table timeout is applied once around all the chunks, because the
         /// per-chunk call goes through the untyped ExecuteCommand, which does no timeout lookup.
-        /// The timeout and cursor are restored on both the normal and the error path.
+        /// The timeout and cursor are restored on both the normal and the error path, and a chunk
+        /// that fails gives null.
         /// </summary>
         public byte[] WriteFlash(byte FlashArea, byte[] Content)
         {
             byte[] result = null;
 
+            ValidatePort();
             int to = port.ReadTimeout;
             Cursor c = Cursor.Current;
             if (ComTable[(int)Command.WriteFlash].Timeout != 0)
@@ -811,8 +817,7 @@ namespace LorriLix
                 while (n > 0)
                 {
                     count = (byte)((n > FLASH_CHUNK) ? FLASH_CHUNK : n);
-                    // result keeps only the reply to the last chunk. After an exception it holds
-                    // the last successful reply, or null.
+                    // result keeps only the reply to the last chunk.
                     result = WriteFlash(FlashArea, k, Content, k * FLASH_CHUNK, count);
                     k++;
                     n = n - count;
@@ -820,6 +825,7 @@ namespace LorriLix
             }
             catch (Exception ex)
             {
+                 result = null;
                  Cursor.Current = c; 
                  if (!Thread.CurrentThread.IsBackground)
                  {

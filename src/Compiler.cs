@@ -848,14 +848,14 @@ namespace LorriLix
 		
 		/// <summary>
 		/// Resolves a name to its Vars id: "V0".."V19" map to user variables, a name containing '_'
-		/// is looked up among flags, and anything else among system variables. An unknown name
-		/// gives -1 (Vars.Unknown) from IndexOf.
+		/// is looked up among flags, and anything else among system variables. An unknown or empty
+		/// name gives -1 (Vars.Unknown) from IndexOf.
 		/// </summary>
 		static Vars FindVar(string S)
 		{
 			// Any parse failure or n >= nUserVars drops through to the other lookups, so "V25" or
 			// "VEL" is not taken for a user variable.
-			if (S[0] == 'V') // vn
+			if (S.Length > 0 && S[0] == 'V') // vn
 				try {
 					byte n = Convert.ToByte(S.Substring(1));
 					if (n < (short)Vars.nUserVars) return (Vars)((short)Vars.UserVars + n);
