@@ -19,7 +19,6 @@ namespace LorriLix {
 
         public static int StatusUpdatePeriod = 100000;
 
-        const int nTuneVars = 11;
         /// <summary>
         /// The position in this array is the index into TuneVals: 0-3 are the loop gains, 4-8 are
         /// biquad 1 coefficients, 9 is iPeriod, 10 is iFlags and 12-16 are biquad 2 coefficients.
