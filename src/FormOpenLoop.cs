@@ -256,7 +256,7 @@ namespace LorriLix
 						p |= (0x10000);
 
 					iConfVals[0] = p;
-					Form1.Comm.ExecuteCommand(32, 0, new double[] { 900, p }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, p }, true);
 				}
 			}
 			if (n >= 3 && n < 6)
@@ -271,8 +271,8 @@ namespace LorriLix
 				}
 				Buffer.BlockCopy(v, 0, iConfVals, 1 * 4, 2 * 4);
 				{
-					Form1.Comm.ExecuteCommand(32, 0, new double[] { 902, iConfVals[1] }, true);
-					Form1.Comm.ExecuteCommand(32, 0, new double[] { 903, iConfVals[2] }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 902, iConfVals[1] }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 903, iConfVals[2] }, true);
 				}
 			}
 			if (n >= 6)
@@ -319,7 +319,7 @@ namespace LorriLix
 				V = -100;
 			TextBoxOLC.Text = "" + V;
 			TrackBarOLC.Value = (int)(V * 10);
-			Form1.Comm.ExecuteCommand(7, 0, V, true);
+			Form1.Comm.ExecuteCommand((byte)Communication.Command.OpenLoop, 0, V, true);
 		}
 
 		private void TextBoxOLC_KeyPress(object sender, KeyPressEventArgs e)

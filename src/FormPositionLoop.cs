@@ -480,7 +480,7 @@ namespace LorriLix
             p = Convert.ToSingle(txtPos1.Text);
             lock ("bgStatusReader")
             {
-                Form1.Comm.ExecuteCommand(1, 0, p, true); // move to new position and wait for queue slot
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, p, true); // move to new position and wait for queue slot
                 Form1.ResetStatus();
             }
         }
@@ -489,7 +489,7 @@ namespace LorriLix
         {
             float p;
             p = Convert.ToSingle(txtPos2.Text);
-            Form1.Comm.ExecuteCommand(1, 0, p, true); // move to new position and wait for queue slot
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, p, true); // move to new position and wait for queue slot
         }
         //--------------------------------------------------------------------------------------------
         private void buttonBackAndForce_Click(object sender, EventArgs e)
@@ -501,7 +501,7 @@ namespace LorriLix
                 buttonBackAndForce.ForeColor = Color.Red;
                 lock ("bgStatusReader")
                 {
-                    Form1.Comm.ExecuteCommand(1, 0, Pars[0], true); // move to new position and wait for queue slot
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, Pars[0], true); // move to new position and wait for queue slot
                     Form1.ResetStatus();
                     // Bit 3 of status word 0 marks that the queue must be triggered by hand.
                     // bgBackAndForce waits for this bit to clear before each pause. Status is null
@@ -552,7 +552,7 @@ namespace LorriLix
                 // worker.
                 Thread.Sleep((int)Pars[2]);
                 if (n || bgBackAndForce.CancellationPending) return;
-                Form1.Comm.ExecuteCommand(1, 0, Pars[c], false); // move to new position and don't wait for queue slot
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, Pars[c], false); // move to new position and don't wait for queue slot
                 c = c != 0 ? 0 : 1;
             }
         }
@@ -587,9 +587,9 @@ namespace LorriLix
                     UInt32 u = BitConverter.ToUInt32(BitConverter.GetBytes(f[0]), 0);
                     u &= 0x7FFFEFFF;
                     if (Convert.ToBoolean(dgvTuning[1, 4].FormattedValue)) u |= (1 << 12);
-                    // Command 32 is used here instead of WriteVar, so the raw bit pattern is
+                    // Config is used here instead of WriteVar, so the raw bit pattern is
                     // passed as a number and not as a float value.
-                    Form1.Comm.ExecuteCommand(32, 0, new double[] { 900, u }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, u }, true);
                 }
             }
             else if (e.RowIndex == 5) // Biquad selector
@@ -659,18 +659,18 @@ namespace LorriLix
                     dgvMonitor[1, Channel].Value = "1";
                 }
                 // A name found in the list maps to its id. A negative id switches the channel off
-                // with command 21. Text not in the list is taken as a hex address.
+                // with MonitorAddr. Text not in the list is taken as a hex address.
                 id = t.Items.IndexOf(t.Value);
                 if (id >= 0)
                 {
                     id = MonitorIds[id];
                     if (id >= 0)
                     {
-                        Form1.Comm.ExecuteCommand(20, 0, new double[] { Channel, id, Factor }, true);
+                        Form1.Comm.ExecuteCommand((byte)Communication.Command.Monitor, 0, new double[] { Channel, id, Factor }, true);
                     }
                     else
                     {
-                        Form1.Comm.ExecuteCommand(21, 0, new double[] { Channel, 0, 0 }, true);
+                        Form1.Comm.ExecuteCommand((byte)Communication.Command.MonitorAddr, 0, new double[] { Channel, 0, 0 }, true);
                     }
                 }
                 else
@@ -678,7 +678,7 @@ namespace LorriLix
                     try
                     {
                         UInt64 c = Convert.ToUInt64(t.Value.ToString(), 16);
-                        Form1.Comm.ExecuteCommand(21, 0, new double[] { Channel, c, Factor }, true);
+                        Form1.Comm.ExecuteCommand((byte)Communication.Command.MonitorAddr, 0, new double[] { Channel, c, Factor }, true);
                     }
                     catch
                     {
@@ -855,7 +855,7 @@ namespace LorriLix
             // The flags go back into slot 10 (iFlags) of TuneVals as raw bits, matching how
             // Synchronize read them.
             Buffer.BlockCopy(iflags, 0, TuneVals, 40, 4);
-            Form1.Comm.ExecuteCommand(32, 0, new double[] { 900, iflags[0] }, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, iflags[0] }, true);
         }
         //--------------------------------------------------------------------------------------------
         private void dgvConfig_CellValueChanged(object sender, DataGridViewCellEventArgs e)

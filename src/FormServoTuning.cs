@@ -408,14 +408,14 @@ namespace LorriLix {
         private void buttonMoveTo1_Click(object sender, System.EventArgs e) {
             float Pos = Convert.ToSingle(txtPos1.Text);
             lock ("bgStatusReader") {
-                Form1.Comm.ExecuteCommand(1, 0, Pos, true);
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, Pos, true);
                 Form1.ResetStatus();
             }
         }
 
         private void buttonMoveTo2_Click(object sender, System.EventArgs e) {
             float Pos = Convert.ToSingle(txtPos2.Text);
-            Form1.Comm.ExecuteCommand(1, 0, Pos, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, Pos, true);
         }
 
         private void buttonBackAndForce_Click(object sender, System.EventArgs e) {
@@ -426,7 +426,7 @@ namespace LorriLix {
                 buttonBackAndForce.Text = "Stop";
                 buttonBackAndForce.ForeColor = Color.Red;
                 lock ("bgStatusReader") {
-                    Form1.Comm.ExecuteCommand(1, 0, Params[0], true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, Params[0], true);
                     Form1.ResetStatus();
                     // Sets bit value 8 in the local status copy, the same bit the worker polls on
                     // the controller, when there is a copy.
@@ -483,7 +483,7 @@ namespace LorriLix {
                 // The delay is in milliseconds and is truncated to an int, so 200.7 waits 200 ms.
                 System.Threading.Thread.Sleep((int)Params[2]);
                 if (fail || worker.CancellationPending) return;
-                Form1.Comm.ExecuteCommand(1, 0, Params[k], false);
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, Params[k], false);
                 // k toggles between 1 and 0. The click already sent Params[0], so the moves go
                 // Pos2, Pos1, Pos2 and so on.
                 k = 1 - k;
@@ -517,7 +517,7 @@ namespace LorriLix {
                     if (Convert.ToBoolean(dgvTuning[1, nLoopVars].FormattedValue)) Flags |= 0x1000;
                     // Flags goes out as a double holding the integer value of the word, not its
                     // float bit pattern.
-                    Form1.Comm.ExecuteCommand(32, 0, new double[] { 900, Flags }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags }, true);
                 }
             } else if (e.RowIndex == nLoopVars + 1) {   // Biquad Selection
                 if (e.ColumnIndex == 1) {
@@ -567,19 +567,19 @@ namespace LorriLix {
             }
             int idx = VarCell.Items.IndexOf(VarCell.Value);
             if (idx >= 0) {
-                // A negative id sends command 21 with zeros instead of command 20.
+                // A negative id sends MonitorAddr with zeros instead of Monitor.
                 idx = MonitorIds[idx];
                 if (idx >= 0) {
-                    Form1.Comm.ExecuteCommand(20, 0, new double[] { Channel, idx, Factor }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Monitor, 0, new double[] { Channel, idx, Factor }, true);
                 } else {
-                    Form1.Comm.ExecuteCommand(21, 0, new double[] { Channel, 0, 0 }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.MonitorAddr, 0, new double[] { Channel, 0, 0 }, true);
                 }
             } else {
                 //Trying to enter hex address directly (experimental)
                 try {
                     // Text not in the list is read as hex, so "A0" becomes 160.
                     UInt64 Addr = Convert.ToUInt64(VarCell.Value.ToString(), 16);
-                    Form1.Comm.ExecuteCommand(21, 0, new double[] { Channel, Addr, Factor }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.MonitorAddr, 0, new double[] { Channel, Addr, Factor }, true);
                 } catch {
                     VarCell.Value = "none";
                 }
@@ -736,7 +736,7 @@ namespace LorriLix {
             if (Convert.ToBoolean(dgvTuning[1, 4].FormattedValue)) Flags[0] |= 0x1000;
             // Keeps the flags slot in TuneVals in step, as a bit pattern, with what is sent.
             Buffer.BlockCopy(Flags, 0, TuneVals, 4 * iFlags, 4);
-            Form1.Comm.ExecuteCommand(32, 0, new double[] { 900, Flags[0] }, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags[0] }, true);
         }
 
         private void dgvConfig_CellValueChanged(object sender, DataGridViewCellEventArgs e) {
@@ -775,7 +775,7 @@ namespace LorriLix {
                     Flags &= 0x7FFFEFFFu;
                     if (dgvBiquad1.GetEnable()) Flags |= 0x1000;
                     TuneVals[iFlags] = BitConverter.ToSingle(BitConverter.GetBytes(Flags), 0);
-                    Form1.Comm.ExecuteCommand(32, 0, new double[] { 900, Flags }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags }, true);
                 }
             } else if (dgvBiquad1.TagByRow(e.RowIndex) == 2) { // Type Field
                 dgvBiquad1.SetBqType();
@@ -798,7 +798,7 @@ namespace LorriLix {
                     Flags &= 0x7FFFDFFFu;
                     if (dgvBiquad2.GetEnable()) Flags |= 0x2000;
                     TuneVals[iFlags] = BitConverter.ToSingle(BitConverter.GetBytes(Flags), 0);
-                    Form1.Comm.ExecuteCommand(32, 0, new double[] { 900, Flags }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags }, true);
                 }
             } else if (dgvBiquad2.TagByRow(e.RowIndex) == 2) { // Type Field
                 dgvBiquad2.SetBqType();

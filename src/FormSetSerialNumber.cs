@@ -22,12 +22,12 @@ namespace LorriLix {
                 + "\r\nDouble check the numbers before clicking Store button, as the stored numbers hardly can be overriden.";
             // Descriptor 2 is the part number and 3 the serial number, the same indices
             // SetDescriptor writes.
-            byte[] reply = Form1.Comm.ExecuteCommand(55, 0, 2, false);
+            byte[] reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, 2, false);
             // The first two reply bytes are skipped and the rest is read as ASCII, so a 7-byte
             // reply gives 5 characters.
             this.textPart.Text = part = reply == null ? null :
                 reply.Length <= 2 ? "" : System.Text.Encoding.ASCII.GetString(reply, 2, reply.Length - 2);
-            reply = Form1.Comm.ExecuteCommand(55, 0, 3, false);
+            reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, 3, false);
             this.textSerial.Text = serial = reply == null ? null :
                 reply.Length <= 2 ? "" : System.Text.Encoding.ASCII.GetString(reply, 2, reply.Length - 2);
         }

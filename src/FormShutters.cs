@@ -26,7 +26,7 @@ namespace LorriLix
         private void buttonShutter_Click(object sender, EventArgs e) {
             Button button = (Button)sender;
             double[] pos = (double[])button.Tag;
-            Form1.Comm.ExecuteCommand(32, 0, new double[] { 300, pos[0], pos[1], pos[2] }, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 300, pos[0], pos[1], pos[2] }, true);
         }
 
         private void timer1_Tick(object sender, EventArgs e) {

@@ -59,7 +59,7 @@ namespace LorriLix
             double[] parameters = (double[])((Button)sender).Tag;
 
             // Prefixes 300 to the button's Tag triple.
-            Form1.Comm.ExecuteCommand(32, 0, new double[] { 300, parameters[0], parameters[1], parameters[2] }, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 300, parameters[0], parameters[1], parameters[2] }, true);
         }
 
         private void timer1_Tick(object sender, EventArgs e)
@@ -118,7 +118,7 @@ namespace LorriLix
             if (dim < 0) dim = 0;
             if (dim > 31) dim = 31;
 
-            Form1.Comm.ExecuteCommand(32, 0, new double[] { parameters[0], dim }, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { parameters[0], dim }, true);
             ((TextBox)sender).Text = dim.ToString();
         }
 
@@ -150,7 +150,7 @@ namespace LorriLix
                 if (dim > 31) dim = 31;
 
                 // The first parameter is the box's Tag id, such as 926.
-                Form1.Comm.ExecuteCommand(32, 0, new double[] { parameters[0], dim }, true);
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { parameters[0], dim }, true);
                 ((TextBox)sender).Text = dim.ToString();
             }
         }
@@ -185,11 +185,11 @@ namespace LorriLix
                 }
                 // Command 7 with 1 enables open loop for shutter 1, using pwm and time. Sending 0
                 // disables it.
-                Form1.Comm.ExecuteCommand(32, 0, new double[] { 300, 1, 7, 1, pwm, time }, true);
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 300, 1, 7, 1, pwm, time }, true);
             }
             else
             {
-                Form1.Comm.ExecuteCommand(32, 0, new double[] { 300, 1, 7, 0 }, true);
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 300, 1, 7, 0 }, true);
             }
         }
 
@@ -221,11 +221,11 @@ namespace LorriLix
                     time = 200;
                     textBoxOpenLoopTime2.Text = "200";
                 }
-                Form1.Comm.ExecuteCommand(32, 0, new double[] { 300, 2, 7, 1, pwm, time }, true);
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 300, 2, 7, 1, pwm, time }, true);
             }
             else
             {
-                Form1.Comm.ExecuteCommand(32, 0, new double[] { 300, 2, 7, 0 }, true);
+                Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 300, 2, 7, 0 }, true);
             }
         }
     }
