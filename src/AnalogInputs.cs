@@ -94,9 +94,13 @@ namespace LorriLix
         /// The first sixteen ids are read in row order, and the fault word comes last. Row i shows
         /// the value of id i, so the order must match the rows.
         /// </summary>
-        static short[] AinId = new short[] { 30, 31, 32, 33, 55, 56, 57, 58,
-                                             59, 60, 61, 62, 63, 64, 65, 66,
-                                             908 };
+        static short[] AinId = new short[] {
+                (short)Compiler.Vars.AIN0, (short)Compiler.Vars.AIN1, (short)Compiler.Vars.AIN2, (short)Compiler.Vars.AIN3,
+                (short)Compiler.Vars.AIN4, (short)Compiler.Vars.AIN5, (short)Compiler.Vars.AIN6, (short)Compiler.Vars.AIN7,
+                (short)Compiler.Vars.AIN8, (short)Compiler.Vars.AIN9, (short)Compiler.Vars.AIN10, (short)Compiler.Vars.AIN11,
+                (short)Compiler.Vars.AIN12, (short)Compiler.Vars.AIN13, (short)Compiler.Vars.AIN14, (short)Compiler.Vars.AIN15,
+                (short)Compiler.Vars.AinStatus
+        };
 
         private void timer1_Tick(object sender, EventArgs e)
         {

@@ -79,7 +79,7 @@ namespace LorriLix
 				uint[] Status = null;
 				lock ("bgStatusReader")
 				{
-					float[] v = Comm.ReadVars(new short[] { 900, 901 }, Communication.ErrorOption.NoMessage);
+					float[] v = Comm.ReadVars(new short[] { (short)Compiler.Vars.Status, (short)Compiler.Vars.ProgStatus }, Communication.ErrorOption.NoMessage);
 					if (v != null)
 					{
 						Status = new uint[2];

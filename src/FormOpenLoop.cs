@@ -72,7 +72,10 @@ namespace LorriLix
 			StatusUpdatePeriod = 200;
 		}
 		public static int StatusUpdatePeriod = 100000;
-		private static short[] ConfVars = new short[] { 900, 902, 903, 22, 53, 39, 51, 72 };
+		private static short[] ConfVars = new short[] {
+				(short)Compiler.Vars.Status, (short)Compiler.Vars.SafetyDisable, (short)Compiler.Vars.SafetyInvert, (short)Compiler.Vars.ENR,
+				(short)Compiler.Vars.DOFFS, (short)Compiler.Vars.DOL, (short)Compiler.Vars.MTL, (short)Compiler.Vars.UHR
+		};
 		private static uint[] iConfVals = new uint[3];
 		private static float[] fConfVals = new float[5];
 
@@ -105,7 +108,7 @@ namespace LorriLix
 					// also triggers a resync.
 					if (bgStatus == null)
 						count = 0;
-					short[] aVar = new short[] { 9, 900, 904 };
+					short[] aVar = new short[] { (short)Compiler.Vars.FPOS, (short)Compiler.Vars.Status, (short)Compiler.Vars.SafetyStatus };
 					var s = Form1.Comm.ReadVars(aVar);
 					bgStatus = s;
 					bgPositionReader.ReportProgress(count == 0 ? 1 : 0, s);
@@ -241,7 +244,7 @@ namespace LorriLix
 			if (n >= 0 && n < 3)
 			{
 				// Word 900 is read fresh so that bits this form does not edit are kept.
-				var s = Form1.Comm.ReadVars(new short[] { 900 });
+				var s = Form1.Comm.ReadVars(new short[] { (short)Compiler.Vars.Status });
 				if (s != null)
 				{
 					// The float holds the word's raw bits; GetBytes and ToUInt32 reinterpret them
@@ -256,7 +259,7 @@ namespace LorriLix
 						p |= (0x10000);
 
 					iConfVals[0] = p;
-					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, p }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, p }, true);
 				}
 			}
 			if (n >= 3 && n < 6)
@@ -271,8 +274,8 @@ namespace LorriLix
 				}
 				Buffer.BlockCopy(v, 0, iConfVals, 1 * 4, 2 * 4);
 				{
-					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 902, iConfVals[1] }, true);
-					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 903, iConfVals[2] }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.SafetyDisable, iConfVals[1] }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.SafetyInvert, iConfVals[2] }, true);
 				}
 			}
 			if (n >= 6)

@@ -14,7 +14,11 @@ namespace LorriLix
     {
         public static int StatusUpdatePeriod = 100000;
         //------------------------------------------------------------------------------------------- Tuning
-        private static short[] TuneVars = new short[] { 13, 14, 15, 16, 17, 18, 19, 20, 21, 24, 900, 1 };
+        private static short[] TuneVars = new short[] {
+                (short)Compiler.Vars.KP, (short)Compiler.Vars.KV, (short)Compiler.Vars.KI, (short)Compiler.Vars.LI,
+                (short)Compiler.Vars.BQA1, (short)Compiler.Vars.BQA2, (short)Compiler.Vars.BQB0, (short)Compiler.Vars.BQB1,
+                (short)Compiler.Vars.BQB2, (short)Compiler.Vars.SPRD, (short)Compiler.Vars.Status, (short)Compiler.Vars.VEL
+        };
         public struct TuneVarDe
         {
             public string Text;
@@ -38,13 +42,17 @@ namespace LorriLix
         //-------------------------------------------------------------------------------------------- Config
         private string FeedFormat;
         private static string[] ConfLines = new string[] { "ENR", "DZMIN", "DZMAX", "ZFF", "FRN", "FRP", "SLN", "SLP", "PEL", "TEL", "MTL" };
-        private static short[] ConfVars = new short[] { 22, 40, 41, 42, 44, 43, 48, 47, 49, 50, 51 };
+        private static short[] ConfVars = new short[] {
+                (short)Compiler.Vars.ENR, (short)Compiler.Vars.DZMIN, (short)Compiler.Vars.DZMAX, (short)Compiler.Vars.ZFF,
+                (short)Compiler.Vars.FRN, (short)Compiler.Vars.FRP, (short)Compiler.Vars.SLN, (short)Compiler.Vars.SLP,
+                (short)Compiler.Vars.PEL, (short)Compiler.Vars.TEL, (short)Compiler.Vars.MTL
+        };
         private string BiquadSelector;
         //--------------------------------------------------------------------------------------------
         private static float[] TuneVals;
         private static float[] ConfVals;
         private static Int16[] MonitorIds;
-        public Byte[] MotionPars = new Byte[] { 1, 2 };
+        public Byte[] MotionPars = new Byte[] { (byte)Compiler.Vars.VEL, (byte)Compiler.Vars.ACC };
         private uint[] Status = null;
         //--------------------------------------------------------------------------------------------
         public FormPositionLoop()
@@ -55,7 +63,7 @@ namespace LorriLix
         private void InitDgvMonitor()
         {
             string[] Entries;
-            Compiler.GetVarList(out Entries, out MonitorIds, 1 | 2 | 4096, 0);
+            Compiler.GetVarList(out Entries, out MonitorIds, Compiler.GVL_NONE | Compiler.GVL_USER | Compiler.GVL_SORT, 0);
             ((DataGridViewComboBoxColumn)dgvMonitor.Columns[0]).Items.AddRange(Entries);
             dgvMonitor.Rows.Add(2);
             dgvMonitor[0, 0].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor0var", "none");
@@ -427,7 +435,7 @@ namespace LorriLix
                 {
                     try
                     {
-                        pos = Form1.Comm.ReadVar(9);
+                        pos = Form1.Comm.ReadVar((short)Compiler.Vars.FPOS);
                         // Progress 0 means "position only" and progress 1 means "also
                         // resynchronise". Flag starts at 1, steps by 200 per 200 ms, and is reset
                         // to 0 at 10000, so a full Synchronize runs about every 10 s. The first
@@ -532,7 +540,7 @@ namespace LorriLix
 
                     // Vars 900 and 901 are read as floats, but their bits are status words.
                     // BlockCopy reinterprets the 8 bytes as two UInt32 values without conversion.
-                    v = Form1.Comm.ReadVars(new Int16[] { 900, 901 });
+                    v = Form1.Comm.ReadVars(new Int16[] { (short)Compiler.Vars.Status, (short)Compiler.Vars.ProgStatus });
                     if (v == null) { n = true; break; }
                     Buffer.BlockCopy(v, 0, s, 0, 8);
                     // Any value of 100 or more in the upper 16 bits of word 1 stops the loop, as
@@ -578,7 +586,7 @@ namespace LorriLix
             }
             else if (e.RowIndex == 4) // The Biquad enable flag
             {
-                float[] f = Form1.Comm.ReadVars(new Int16[] { 900 });
+                float[] f = Form1.Comm.ReadVars(new Int16[] { (short)Compiler.Vars.Status });
                 if (f != null)
                 {
                     // Var 900 is a bit field carried in a float, so its bits are reinterpreted
@@ -589,7 +597,7 @@ namespace LorriLix
                     if (Convert.ToBoolean(dgvTuning[1, 4].FormattedValue)) u |= (1 << 12);
                     // Config is used here instead of WriteVar, so the raw bit pattern is
                     // passed as a number and not as a float value.
-                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, u }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, u }, true);
                 }
             }
             else if (e.RowIndex == 5) // Biquad selector
@@ -855,7 +863,7 @@ namespace LorriLix
             // The flags go back into slot 10 (iFlags) of TuneVals as raw bits, matching how
             // Synchronize read them.
             Buffer.BlockCopy(iflags, 0, TuneVals, 40, 4);
-            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, iflags[0] }, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, iflags[0] }, true);
         }
         //--------------------------------------------------------------------------------------------
         private void dgvConfig_CellValueChanged(object sender, DataGridViewCellEventArgs e)

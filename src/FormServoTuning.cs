@@ -23,16 +23,26 @@ namespace LorriLix {
         /// The position in this array is the index into TuneVals: 0-3 are the loop gains, 4-8 are
         /// biquad 1 coefficients, 9 is iPeriod, 10 is iFlags and 12-16 are biquad 2 coefficients.
         /// </summary>
-        static short[] TuneVars = { 13, 14, 15, 16, 17, 18, 19, 20, 21, 24, 900, 01, 67, 68, 69, 70, 71 };
+        static short[] TuneVars = {
+                (short)Compiler.Vars.KP, (short)Compiler.Vars.KV, (short)Compiler.Vars.KI, (short)Compiler.Vars.LI,
+                (short)Compiler.Vars.BQA1, (short)Compiler.Vars.BQA2, (short)Compiler.Vars.BQB0, (short)Compiler.Vars.BQB1,
+                (short)Compiler.Vars.BQB2, (short)Compiler.Vars.SPRD, (short)Compiler.Vars.Status, (short)Compiler.Vars.VEL,
+                (short)Compiler.Vars.BQ2A1, (short)Compiler.Vars.BQ2A2, (short)Compiler.Vars.BQ2B0, (short)Compiler.Vars.BQ2B1,
+                (short)Compiler.Vars.BQ2B2
+        };
 
         static string[] ConfLines = { "ENR", "DZMIN", "DZMAX", "ZFF", "FRN", "FRP", "SLN", "SLP", "PEL", "TEL", "MTL", "UHR" };
         /// <summary>
         /// Parallel to ConfLines: config row i reads and writes ConfVars[i].
         /// </summary>
-        static short[] ConfVars = { 22, 40, 41, 42, 44, 43, 48, 47, 49, 50, 51, 72 };
+        static short[] ConfVars = {
+                (short)Compiler.Vars.ENR, (short)Compiler.Vars.DZMIN, (short)Compiler.Vars.DZMAX, (short)Compiler.Vars.ZFF,
+                (short)Compiler.Vars.FRN, (short)Compiler.Vars.FRP, (short)Compiler.Vars.SLN, (short)Compiler.Vars.SLP,
+                (short)Compiler.Vars.PEL, (short)Compiler.Vars.TEL, (short)Compiler.Vars.MTL, (short)Compiler.Vars.UHR
+        };
 
         private uint[] Status = null;
-        public Byte[] MotionPars = { 1, 2 };
+        public Byte[] MotionPars = { (byte)Compiler.Vars.VEL, (byte)Compiler.Vars.ACC };
 
         const int nLoopVars = 4;
         const int iBqVars = 4;
@@ -59,7 +69,7 @@ namespace LorriLix {
             string[] VarList;
             // VarList and MonitorIds come back in parallel; combo item i corresponds to
             // MonitorIds[i] in UpdateMonitor.
-            Compiler.GetVarList(out VarList, out MonitorIds, 4099, 0);
+            Compiler.GetVarList(out VarList, out MonitorIds, Compiler.GVL_NONE | Compiler.GVL_USER | Compiler.GVL_SORT, 0);
             ((DataGridViewComboBoxColumn)dgvMonitor.Columns[0]).Items.AddRange(VarList);
             dgvMonitor.Rows.Add(2);
             dgvMonitor[0, 0].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor0var", "none");
@@ -372,7 +382,7 @@ namespace LorriLix {
             while (!worker.CancellationPending) {
                 lock ("bgControlLoopReader") {
                     try {
-                        float fPos = Form1.Comm.ReadVar(9);
+                        float fPos = Form1.Comm.ReadVar((short)Compiler.Vars.FPOS);
                         // Loop starts at 1 and grows by 200 per read, passing 10000 after 50 reads
                         // (1 + 50*200 = 10001) and resetting to 0. The next read reports progress
                         // 1, so Synchronize runs about every 10 s and is skipped on the first
@@ -453,7 +463,7 @@ namespace LorriLix {
             bool fail = false;
             while (!worker.CancellationPending) {
                 while (!worker.CancellationPending) {
-                    data = Form1.Comm.ReadVars(new short[] { 900, 901 });
+                    data = Form1.Comm.ReadVars(new short[] { (short)Compiler.Vars.Status, (short)Compiler.Vars.ProgStatus });
                     if (data == null) {
                         fail = true;
                         break;
@@ -506,7 +516,7 @@ namespace LorriLix {
                 }
                 Form1.Comm.WriteVar(TuneVars[e.RowIndex], TuneVals[e.RowIndex]);
             } else if (e.RowIndex == nLoopVars) { // 4th Biquad Enable selection
-                float[] Value = Form1.Comm.ReadVars(new short[] { 900 });
+                float[] Value = Form1.Comm.ReadVars(new short[] { (short)Compiler.Vars.Status });
                 if (Value != null) {
                     // The flags word arrives as a float whose bits hold the uint, so it is
                     // reinterpreted through its bytes. A numeric cast would change the bits.
@@ -517,7 +527,7 @@ namespace LorriLix {
                     if (Convert.ToBoolean(dgvTuning[1, nLoopVars].FormattedValue)) Flags |= 0x1000;
                     // Flags goes out as a double holding the integer value of the word, not its
                     // float bit pattern.
-                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, Flags }, true);
                 }
             } else if (e.RowIndex == nLoopVars + 1) {   // Biquad Selection
                 if (e.ColumnIndex == 1) {
@@ -736,7 +746,7 @@ namespace LorriLix {
             if (Convert.ToBoolean(dgvTuning[1, 4].FormattedValue)) Flags[0] |= 0x1000;
             // Keeps the flags slot in TuneVals in step, as a bit pattern, with what is sent.
             Buffer.BlockCopy(Flags, 0, TuneVals, 4 * iFlags, 4);
-            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags[0] }, true);
+            Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, Flags[0] }, true);
         }
 
         private void dgvConfig_CellValueChanged(object sender, DataGridViewCellEventArgs e) {
@@ -769,13 +779,13 @@ namespace LorriLix {
 
         private void dgvBiquad1_bqCellValueChanged(object sender, DataGridViewCellEventArgs e) {
             if (dgvBiquad1.TagByRow(e.RowIndex) == 1) { // Enable Field
-                float[] Value = Form1.Comm.ReadVars(new short[] { 900 });
+                float[] Value = Form1.Comm.ReadVars(new short[] { (short)Compiler.Vars.Status });
                 if (Value != null) {
                     UInt32 Flags = BitConverter.ToUInt32(BitConverter.GetBytes(Value[0]), 0);
                     Flags &= 0x7FFFEFFFu;
                     if (dgvBiquad1.GetEnable()) Flags |= 0x1000;
                     TuneVals[iFlags] = BitConverter.ToSingle(BitConverter.GetBytes(Flags), 0);
-                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, Flags }, true);
                 }
             } else if (dgvBiquad1.TagByRow(e.RowIndex) == 2) { // Type Field
                 dgvBiquad1.SetBqType();
@@ -792,13 +802,13 @@ namespace LorriLix {
 
         private void dgvBiquad2_bqCellValueChanged(object sender, DataGridViewCellEventArgs e) {
             if (dgvBiquad2.TagByRow(e.RowIndex) == 1) { // Enable Field
-                float[] Value = Form1.Comm.ReadVars(new short[] { 900 });
+                float[] Value = Form1.Comm.ReadVars(new short[] { (short)Compiler.Vars.Status });
                 if (Value != null) {
                     UInt32 Flags = BitConverter.ToUInt32(BitConverter.GetBytes(Value[0]), 0);
                     Flags &= 0x7FFFDFFFu;
                     if (dgvBiquad2.GetEnable()) Flags |= 0x2000;
                     TuneVals[iFlags] = BitConverter.ToSingle(BitConverter.GetBytes(Flags), 0);
-                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { 900, Flags }, true);
+                    Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, Flags }, true);
                 }
             } else if (dgvBiquad2.TagByRow(e.RowIndex) == 2) { // Type Field
                 dgvBiquad2.SetBqType();

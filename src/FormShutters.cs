@@ -32,7 +32,11 @@ namespace LorriLix
         private void timer1_Tick(object sender, EventArgs e) {
             // The ID order sets the indices used below: pairs of shutter 1 then shutter 2, then
             // the two analog inputs. On null the boxes keep their last values.
-            float[] readVars = Form1.Comm.ReadVars(new short[] { 921, 931, 922, 932, 923, 933, 924, 934, 30, 32 }, Communication.ErrorOption.NoMessage);
+            float[] readVars = Form1.Comm.ReadVars(new short[] {
+                    (short)Compiler.Vars.Shutter1State, (short)Compiler.Vars.Shutter2State, (short)Compiler.Vars.Shutter1Result, (short)Compiler.Vars.Shutter2Result,
+                    (short)Compiler.Vars.Shutter1TsPos, (short)Compiler.Vars.Shutter2TsPos, (short)Compiler.Vars.Shutter1LsLevel, (short)Compiler.Vars.Shutter2LsLevel,
+                    (short)Compiler.Vars.AIN0, (short)Compiler.Vars.AIN2
+            }, Communication.ErrorOption.NoMessage);
             if (readVars != null)
             {
                 int[] readVarsInt = new int[readVars.Length];

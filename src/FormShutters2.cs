@@ -23,15 +23,17 @@ namespace LorriLix
             buttonCalibrateShutter2.Tag = new double[] { 2, 8, 0 };
 
             // Holds the variable id that is written when Enter is pressed.
-            textBoxTsDim1.Tag = new double[] { 926 };
-            textBoxTsDim2.Tag = new double[] { 936 };
+            textBoxTsDim1.Tag = new double[] { (short)Compiler.Vars.Shutter1TravelDim };
+            textBoxTsDim2.Tag = new double[] { (short)Compiler.Vars.Shutter2TravelDim };
 
-            textBoxLsDim1.Tag = new double[] { 927 };
-            textBoxLsDim2.Tag = new double[] { 937 };
+            textBoxLsDim1.Tag = new double[] { (short)Compiler.Vars.Shutter1LimitDim };
+            textBoxLsDim2.Tag = new double[] { (short)Compiler.Vars.Shutter2LimitDim };
 
             // Read order matches the four assignments below. If vars is null, the boxes stay
             // empty.
-            float[] vars = Form1.Comm.ReadVars(new Int16[] { 926, 936, 927, 937 }, Communication.ErrorOption.NoMessage);
+            float[] vars = Form1.Comm.ReadVars(new Int16[] {
+                    (short)Compiler.Vars.Shutter1TravelDim, (short)Compiler.Vars.Shutter2TravelDim, (short)Compiler.Vars.Shutter1LimitDim, (short)Compiler.Vars.Shutter2LimitDim
+            }, Communication.ErrorOption.NoMessage);
             if (vars != null)
             {
                 textBoxTsDim1.Text = vars[0].ToString();
@@ -67,7 +69,13 @@ namespace LorriLix
             // Index order follows this id list: 921/931 map to 0/1, and so on up to 925/935 at
             // 8/9. Ids 30–33 map to 10–13, then 926, 927, 936, 937 map to 14–17. This order
             // differs from the one used at load.
-            float[] vars = Form1.Comm.ReadVars(new Int16[] { 921, 931, 922, 932, 923, 933, 924, 934, 925, 935 ,30,31,32,33,926,927,936,937}, Communication.ErrorOption.NoMessage);
+            float[] vars = Form1.Comm.ReadVars(new Int16[] {
+                    (short)Compiler.Vars.Shutter1State, (short)Compiler.Vars.Shutter2State, (short)Compiler.Vars.Shutter1Result, (short)Compiler.Vars.Shutter2Result,
+                    (short)Compiler.Vars.Shutter1TsPos, (short)Compiler.Vars.Shutter2TsPos, (short)Compiler.Vars.Shutter1LsLevel, (short)Compiler.Vars.Shutter2LsLevel,
+                    (short)Compiler.Vars.Shutter1Position, (short)Compiler.Vars.Shutter2Position, (short)Compiler.Vars.AIN0, (short)Compiler.Vars.AIN1,
+                    (short)Compiler.Vars.AIN2, (short)Compiler.Vars.AIN3, (short)Compiler.Vars.Shutter1TravelDim, (short)Compiler.Vars.Shutter1LimitDim,
+                    (short)Compiler.Vars.Shutter2TravelDim, (short)Compiler.Vars.Shutter2LimitDim
+            }, Communication.ErrorOption.NoMessage);
             
             if (vars != null)
             {
