@@ -116,14 +116,14 @@ namespace LorriLix
             // including the checkbox and selector cells, and rebuild the filter rows.
             if (dgvTuning.RowCount == 0) // Nothing to remove
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < nLoopVars; i++)
                 {
                     dgvTuning.Rows.Add(Compiler.varNames[TuneVars[i]], "0.0");
                 }
                 dgvTuning.Rows.Add("Biquad enabled", "");
                 DataGridViewCheckBoxCell CheckboxCell = new DataGridViewCheckBoxCell();
-                dgvTuning[1, 4] = CheckboxCell;
-                dgvTuning[1, 4].Value = false;
+                dgvTuning[1, iBqEnable] = CheckboxCell;
+                dgvTuning[1, iBqEnable].Value = false;
                 dgvTuning.Rows.Add("Biquad type", "");
                 DataGridViewComboBoxCell SelectorCell = new DataGridViewComboBoxCell();
                 SelectorCell.Items.AddRange(new string[] { "Low-Pass", "Notch", "Full Biquad", "Native" });
@@ -134,10 +134,10 @@ namespace LorriLix
                     BiquadSelector = (string)SelectorCell.Items[0];
                 }
                 SelectorCell.Value = BiquadSelector;
-                dgvTuning[1, 5] = SelectorCell;
+                dgvTuning[1, iBqSelector] = SelectorCell;
             }
             else // Remove enough rows to leave only the 6 standard rows
-                while (dgvTuning.RowCount > 6)
+                while (dgvTuning.RowCount > iBqPars)
                     dgvTuning.Rows.RemoveAt(dgvTuning.RowCount - 1);
             switch (BiquadSelector)
             {
@@ -573,7 +573,7 @@ namespace LorriLix
         //--------------------------------------------------------------------------------------------
         private void dgvTuning_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 4) // One of the loop tuning variables
+            if (e.RowIndex < nLoopVars) // One of the loop tuning variables
             {
                 // Text that does not parse is not written; the next Synchronize shows the
                 // controller's value again.
@@ -584,7 +584,7 @@ namespace LorriLix
                 catch { return; }
                 Form1.Comm.WriteVar(TuneVars[e.RowIndex], TuneVals[e.RowIndex]);
             }
-            else if (e.RowIndex == 4) // The Biquad enable flag
+            else if (e.RowIndex == iBqEnable) // The Biquad enable flag
             {
                 float[] f = Form1.Comm.ReadVars(new Int16[] { (short)Compiler.Vars.Status });
                 if (f != null)
@@ -594,24 +594,24 @@ namespace LorriLix
                     // 31.
                     UInt32 u = BitConverter.ToUInt32(BitConverter.GetBytes(f[0]), 0);
                     u &= 0x7FFFEFFF;
-                    if (Convert.ToBoolean(dgvTuning[1, 4].FormattedValue)) u |= (1 << 12);
+                    if (Convert.ToBoolean(dgvTuning[1, iBqEnable].FormattedValue)) u |= (1 << 12);
                     // Config is used here instead of WriteVar, so the raw bit pattern is
                     // passed as a number and not as a float value.
                     Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, u }, true);
                 }
             }
-            else if (e.RowIndex == 5) // Biquad selector
+            else if (e.RowIndex == iBqSelector) // Biquad selector
             {
                 if (e.ColumnIndex == 1)
                 {
-                    BiquadSelector = dgvTuning[1, 5].Value.ToString();
+                    BiquadSelector = dgvTuning[1, iBqSelector].Value.ToString();
                     // Rows 0–5 are kept and only the parameter rows are rebuilt. They are filled
                     // from the current coefficients, converted into the new type's terms.
                     BuildDgvTuning();
                     RetrieveBiquad();
                     // This scrolls so the enable row and the new parameter rows are visible
                     // together.
-                    dgvTuning.FirstDisplayedScrollingRowIndex = 4;
+                    dgvTuning.FirstDisplayedScrollingRowIndex = iBqEnable;
                 }
                 else // Just ignore
                 {
@@ -622,7 +622,7 @@ namespace LorriLix
                 SetBiquad();
                 // Exactly five values (iBqVars + 1) are written from index 4. The count stems from
                 // iBqVars being 4, not from the number of coefficients.
-                Form1.Comm.WriteVars(TuneVars, 4, TuneVals, 4, iBqVars + 1);
+                Form1.Comm.WriteVars(TuneVars, iBqVars, TuneVals, iBqVars, iBqVars + 1);
             }
         }
         //--------------------------------------------------------------------------------------------
@@ -630,7 +630,7 @@ namespace LorriLix
         {
             // The checkbox and combo box are committed at once, so CellValueChanged fires on the
             // click and not only when the cell is left.
-            if ((dgvTuning.CurrentCell.RowIndex == 4) || (dgvTuning.CurrentCell.RowIndex == 5))
+            if ((dgvTuning.CurrentCell.RowIndex == iBqEnable) || (dgvTuning.CurrentCell.RowIndex == iBqSelector))
             {
                 dgvTuning.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }
@@ -783,15 +783,15 @@ namespace LorriLix
             // the fallback has nTuneVars (11) entries, which still covers bytes 40–43 used next.
             TuneVals = Form1.Comm.ReadVars(TuneVars);
             if (TuneVals == null) TuneVals = new float[nTuneVars];
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < nLoopVars; i++)
             {
                 dgvTuning[1, i].Value = TuneVals[i].ToString();
             }
             UInt32[] u = new UInt32[1];
             // Byte offset 40 is element 10 (iFlags), var 900, read as raw bits to get the biquad
             // enable bit.
-            Buffer.BlockCopy(TuneVals, 40, u, 0, 4);
-            dgvTuning[1, 4].Value = ((u[0] & (1 << 12)) != 0) ? true : false;
+            Buffer.BlockCopy(TuneVals, 4 * iFlags, u, 0, 4);
+            dgvTuning[1, iBqEnable].Value = ((u[0] & (1 << 12)) != 0) ? true : false;
             // While a cell is being edited, RetrieveBiquad is skipped so the user's typing is not
             // overwritten. The handler is reattached here instead, since RetrieveBiquad would
             // otherwise do it.
@@ -859,10 +859,10 @@ namespace LorriLix
             if (Convert.ToBoolean(dgvConfig[1, 0].FormattedValue)) iflags[0] |= (1 << 19);
             if (Convert.ToBoolean(dgvConfig[1, 1].FormattedValue)) iflags[0] |= (1 << 18);
             if (dgvConfig[1, 2].Value.ToString() == "Low") iflags[0] |= (1 << 16);
-            if (Convert.ToBoolean(dgvTuning[1, 4].FormattedValue)) iflags[0] |= (1 << 12);
+            if (Convert.ToBoolean(dgvTuning[1, iBqEnable].FormattedValue)) iflags[0] |= (1 << 12);
             // The flags go back into slot 10 (iFlags) of TuneVals as raw bits, matching how
             // Synchronize read them.
-            Buffer.BlockCopy(iflags, 0, TuneVals, 40, 4);
+            Buffer.BlockCopy(iflags, 0, TuneVals, 4 * iFlags, 4);
             Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, iflags[0] }, true);
         }
         //--------------------------------------------------------------------------------------------

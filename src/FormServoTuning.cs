@@ -534,7 +534,7 @@ namespace LorriLix {
                     BiquadSelector = dgvTuning[1, nLoopVars + 1].Value.ToString();
                     BuildDgvTuning();
                     RetrieveBiquad();
-                    dgvTuning.FirstDisplayedScrollingRowIndex = 4;
+                    dgvTuning.FirstDisplayedScrollingRowIndex = iBqEnable;
                 }
             } else {
                 SetBiquad();
@@ -743,7 +743,7 @@ namespace LorriLix {
             if (Convert.ToBoolean(dgvConfig[1, 0].FormattedValue)) Flags[0] |= 1 << 19;
             if (Convert.ToBoolean(dgvConfig[1, 1].FormattedValue)) Flags[0] |= 1 << 18;
             if (dgvConfig[1, 2].Value.ToString() == "Low") Flags[0] |= 01 << 16;
-            if (Convert.ToBoolean(dgvTuning[1, 4].FormattedValue)) Flags[0] |= 0x1000;
+            if (Convert.ToBoolean(dgvTuning[1, iBqEnable].FormattedValue)) Flags[0] |= 0x1000;
             // Keeps the flags slot in TuneVals in step, as a bit pattern, with what is sent.
             Buffer.BlockCopy(Flags, 0, TuneVals, 4 * iFlags, 4);
             Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, Flags[0] }, true);
