@@ -48,7 +48,6 @@ namespace LorriLix
                 }
                 catch (Exception ex)
                 {
-                    dummy = 0;
                     if (w.ElapsedMilliseconds > port.ReadTimeout)
                         throw ex;
                     // don't care
@@ -214,7 +213,7 @@ namespace LorriLix
             // The fixed 50-byte buffer bounds the packed parameters to 49 bytes. For example, 10
             // PT_F32 values use 40 bytes and fit.
             byte[] commands = new byte[50];
-            commands[0] = (byte)command;
+            commands[0] = command;
             int n = 1;
             if (pars != null) for (int i = 0; i < pars.Length; i++)
                 {
@@ -222,26 +221,26 @@ namespace LorriLix
                     // are accepted, and the trailing types are simply not sent.
                     if ((parTypes == null) || (i >= parTypes.Length)) throw new InvalidOperationException("More parameters than required");
 
-                    if (parTypes[i] == LorriLix.Communication.PT_I8)
+                    if (parTypes[i] == PT_I8)
                     {
                         // A type code matching none of the PT_ constants adds no bytes, so that
                         // value is dropped from the frame.
                         commands[n++] = (byte)pars[i];
                     }
                     else
-                        if (parTypes[i] == LorriLix.Communication.PT_I16)
+                        if (parTypes[i] == PT_I16)
                         {
                             Array.Copy(BitConverter.GetBytes((Int16)pars[i]), 0, commands, n, 2);
                             n += 2;
                         }
                         else
-                            if (parTypes[i] == LorriLix.Communication.PT_I32)
+                            if (parTypes[i] == PT_I32)
                             {
                                 Array.Copy(BitConverter.GetBytes((Int32)pars[i]), 0, commands, n, 4);
                                 n += 4;
                             }
                             else
-                                if (parTypes[i] == LorriLix.Communication.PT_F32)
+                                if (parTypes[i] == PT_F32)
                                 {
                                     Array.Copy(BitConverter.GetBytes((float)pars[i]), 0, commands, n, 4);
                                     n += 4;
@@ -371,7 +370,7 @@ namespace LorriLix
         {    
             //keep command decriptors aligned with com table
             new ComDesc("invalid", 0, 10, new byte[]{PT_F32,PT_F32,PT_F32,PT_F32,PT_F32,PT_F32,PT_F32,PT_F32,PT_F32,PT_F32}),//invalid command
-            new ComDesc("move", 0, (Int16)Command.Move, new byte[]{PT_F32}),
+            new ComDesc("move", 0, 1, new byte[]{PT_F32}),
             new ComDesc("assignint16", 0, 10 * 2, new byte[]{PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,PT_I16,}),
             new ComDesc("assign", 0, 7*2, new byte[]{PT_I16,PT_F32,PT_I16,PT_F32,PT_I16,PT_F32,PT_I16,PT_F32,PT_I16,PT_F32,PT_I16,PT_F32,PT_I16,PT_F32}),
             new ComDesc("home", 0, 4, new byte[]{PT_I8,PT_F32,PT_F32,PT_F32}),
@@ -484,16 +483,12 @@ namespace LorriLix
         /// </summary>
         public byte[] ExecuteCommand(byte command, byte axis, double[] parameters, bool DisplayErrorMessages)
         {
-            DateTime t1 = DateTime.Now;
-            DateTime t2;
-
             try
             {
                 // Unknown or "invalid" commands are packed with entry 0's types (ten PT_F32), but
                 // the original command byte is still sent.
                 byte com = (command >= ComTable.Length || ComTable[command].ComTxt == "invalid") ? (byte)0 : command;
                 byte[] result = ExecuteCommand(command, axis, parameters, ComTable[com].ParamType);
-                t2 = DateTime.Now;
                 if (result == null)
                     return null;
                 // Reply byte 1 equal to 2 means the controller reports failure. This also assumes
@@ -504,7 +499,6 @@ namespace LorriLix
             }
             catch (Exception ex)
             {
-                t2 = DateTime.Now;
                 if (DisplayErrorMessages)
                     if (!Thread.CurrentThread.IsBackground)
                     {
@@ -639,7 +633,7 @@ namespace LorriLix
 
         public void WriteVar(Int16 VarId, float Val)
         {
-            byte[] result = ExecuteCommand((byte)Command.Assign, 0, new double[] { VarId, Val }, true);
+            ExecuteCommand((byte)Command.Assign, 0, new double[] { VarId, Val }, true);
         }
 
         /// <summary>
@@ -675,7 +669,7 @@ namespace LorriLix
                         k++;
                         l += sizeof(Int16) + sizeof(float);
                     }
-                    byte[] result = ExecuteCommand(myCommand, (byte)(1 + 6 * myCount));
+                    ExecuteCommand(myCommand, (byte)(1 + 6 * myCount));
 
                     VarCount = VarCount - myCount;
                 }

@@ -868,7 +868,7 @@ namespace LorriLix
 			}
 			// Only names in varNames (ids 0..72) are found here; the named ids from 800 to 991
 			// cannot be reached from script text.
-			return (Vars)Array.IndexOf(varNames, S); ;
+			return (Vars)Array.IndexOf(varNames, S);
 		}
 		
 		/// <summary>

@@ -8,21 +8,21 @@ namespace LorriLix
 	{
 		// Defines which flash block is to be programmed
 		// 1: Flash, 2: OTP, 4: Persistent (Piccolo only)
-		public const UInt16 targetPiccoloFlash = (UInt16)0x0001;
-		public const UInt16 targetPiccoloOTP = (UInt16)0x0002;
-		public const UInt16 targetPiccoloFactory = (UInt16)0x0004;
+		public const UInt16 targetPiccoloFlash = 0x0001;
+		public const UInt16 targetPiccoloOTP = 0x0002;
+		public const UInt16 targetPiccoloFactory = 0x0004;
 
 		// Defines the signatures for the different data sections
-		public const UInt16 VarStoreSignature = (UInt16)0xAA01;
-		public const UInt16 ProgStoreSignature = (UInt16)0xAA51;
-		public const UInt16 ModeAndSafetySignature = (UInt16)0xA51A;
-		public const UInt16 IoConfigSignature = (UInt16)0xA501;
-		public const UInt16 EncCompSignature = (UInt16)0xA353;
-		public const UInt16 RevisionSignature = (UInt16)0xAA55;
-		public const UInt16 ConfigSignature = (UInt16)0xA5AA;
-		public const UInt16 SafetySignature = (UInt16)0xA53A;
-		public const UInt16 AnalogConfigSignature = (UInt16)0xA10A;
-		public const UInt16 ExtAnalogConfigSignature = (UInt16)0xA105;
+		public const UInt16 VarStoreSignature = 0xAA01;
+		public const UInt16 ProgStoreSignature = 0xAA51;
+		public const UInt16 ModeAndSafetySignature = 0xA51A;
+		public const UInt16 IoConfigSignature = 0xA501;
+		public const UInt16 EncCompSignature = 0xA353;
+		public const UInt16 RevisionSignature = 0xAA55;
+		public const UInt16 ConfigSignature = 0xA5AA;
+		public const UInt16 SafetySignature = 0xA53A;
+		public const UInt16 AnalogConfigSignature = 0xA10A;
+		public const UInt16 ExtAnalogConfigSignature = 0xA105;
 
 		// Encode and decode S19 file formats
 		public static string EncodeS19(byte[] Binary, uint Target, uint StartAddress)

@@ -169,7 +169,7 @@ namespace LorriLix
         //--------------------------------------------------------------------------------------------
         private void SetBiquad()
         {
-            float f, d, a, b, a1, b0, b1, b2, a0, fn, fd, r;
+            float f, d, a, b, a1, a0, fn, fd, r;
             switch (BiquadSelector)
             {
                 case "Low-Pass":
@@ -638,7 +638,6 @@ namespace LorriLix
         //--------------------------------------------------------------------------------------------
         private void dgvTuning_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            var x = e;
         }
         //--------------------------------------------------------------------------------------------
         private void dgvTuning_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
@@ -852,9 +851,7 @@ namespace LorriLix
         //--------------------------------------------------------------------------------------------
         private void WriteFlags()
         {
-            UInt32[] iflags;
-            UInt32[] uflags = new UInt32[1];
-            iflags = uflags;
+            UInt32[] iflags = new UInt32[1];
 
             if (Convert.ToBoolean(dgvConfig[1, 0].FormattedValue)) iflags[0] |= (1 << 19);
             if (Convert.ToBoolean(dgvConfig[1, 1].FormattedValue)) iflags[0] |= (1 << 18);

@@ -138,7 +138,7 @@ namespace LorriLix {
         }
 
         private void SetBiquad() {
-            float fp, fs, Q, a0, b0, b1, b2, a1, a2, Wp;
+            float fp, fs, Q, a0, Wp;
             float Wp2, Wz2, g2;
             int i;
 
