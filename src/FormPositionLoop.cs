@@ -423,7 +423,7 @@ namespace LorriLix
         //--------------------------------------------------------------------------------------------
         private void bgPositionReader_DoWork(object sender, DoWorkEventArgs e)
         {
-            int Flag = 1;
+            int count = 1;
             while (!bgPositionReader.CancellationPending)
             {
                 float pos;
@@ -437,10 +437,10 @@ namespace LorriLix
                     {
                         pos = Form1.Comm.ReadVar((short)Compiler.Vars.FPOS);
                         // Progress 0 means "position only" and progress 1 means "also
-                        // resynchronise". Flag starts at 1, steps by 200 per 200 ms, and is reset
+                        // resynchronise". count starts at 1, steps by 200 per 200 ms, and is reset
                         // to 0 at 10000, so a full Synchronize runs about every 10 s. The first
-                        // pass reports 0 because Flag is 1.
-                        bgPositionReader.ReportProgress(Flag != 0 ? 0 : 1, new float[] { pos });
+                        // pass reports 0 because count is 1.
+                        bgPositionReader.ReportProgress(count != 0 ? 0 : 1, new float[] { pos });
                     }
                     catch
                     {
@@ -450,8 +450,8 @@ namespace LorriLix
                     }
                 }
                 Thread.Sleep(200);
-                Flag += 200;
-                if (Flag >= 10000) Flag = 0;
+                count += 200;
+                if (count >= 10000) count = 0;
             }
         }
         //--------------------------------------------------------------------------------------------

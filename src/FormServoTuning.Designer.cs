@@ -416,9 +416,9 @@ namespace LorriLix {
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "FormServoTuning";
             this.Text = "Tune Servo Loop";
-            this.Load += new System.EventHandler(this.FormPositionLoop_Load);
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FormPositionLoop_FormClosed);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FormPositionLoop_KeyDown);
+            this.Load += new System.EventHandler(this.FormServoTuning_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FormServoTuning_FormClosed);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FormServoTuning_KeyDown);
             this.tabControl1.ResumeLayout(false);
             this.tabPage1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.dgvMonitor)).EndInit();

@@ -78,7 +78,7 @@ namespace LorriLix {
             dgvMonitor[1, 1].Value = Interaction.GetSetting("LorriLix", "ServoTuner", "Monitor1scale", "1.0");
         }
 
-        private void FormPositionLoop_Load(object sender, EventArgs e) {
+        private void FormServoTuning_Load(object sender, EventArgs e) {
             txtPos1.Text = Interaction.GetSetting("LorriLix", "ServoTuner", "Pos1", "0.0");
             txtPos2.Text = Interaction.GetSetting("LorriLix", "ServoTuner", "Pos2", "10.0");
             txtDelay.Text = Interaction.GetSetting("LorriLix", "ServoTuner", "Delay", "200");
@@ -109,7 +109,7 @@ namespace LorriLix {
             StatusUpdatePeriod = 200;
         }
 
-        private void FormPositionLoop_FormClosed(object sender, FormClosedEventArgs e) {
+        private void FormServoTuning_FormClosed(object sender, FormClosedEventArgs e) {
             // Restores the initial period that Load replaced with 200.
             StatusUpdatePeriod = 100000;
 
@@ -139,7 +139,7 @@ namespace LorriLix {
 
         private void SetBiquad() {
             float fp, fs, Q, a0, Wp;
-            float Wp2, Wz2, g2;
+            float Wp2, Period, g2;
             int i;
 
             switch (BiquadSelector) {
@@ -165,15 +165,15 @@ namespace LorriLix {
 
                 case "Notch":
                     try {
-                        // Row 6 holds the notch frequency in Hz, row 7 Q and row 8 fs. qrp = Wp /
+                        // Row 6 holds the notch frequency in Hz, row 7 Q and row 8 fs. qrp = fp /
                         // Q is used in both numerator and denominator.
-                        Wp = Convert.ToSingle(dgvTuning[1, 6].Value.ToString());
+                        fp = Convert.ToSingle(dgvTuning[1, 6].Value.ToString());
                         Q = Convert.ToSingle(dgvTuning[1, 7].Value.ToString());
                         fs = Convert.ToSingle(dgvTuning[1, 8].Value.ToString());
-                        Wz2 = TuneVals[iPeriod] * 1e-3f;
+                        Period = TuneVals[iPeriod] * 1e-3f;
 
-                        float qrp = Wp / Q;
-                        Wp2 = (float)(2 * Math.PI * Wp * Wz2); //Wp2 is normalized.
+                        float qrp = fp / Q;
+                        Wp2 = (float)(2 * Math.PI * fp * Period); //Wp2 is normalized.
                         // fs scales the zero damping only, so the gain at the notch is fs.
                         a0 = 4 + 2 / qrp * Wp2 + Wp2 * Wp2;
                         TuneVals[iBqVars + 0] = (-8 + 2 * Wp2 * Wp2) / a0;                 //a1
@@ -194,9 +194,9 @@ namespace LorriLix {
                         Qd = Convert.ToSingle(dgvTuning[1, 7].Value.ToString());
                         fn = Convert.ToSingle(dgvTuning[1, 8].Value.ToString());
                         Qn = Convert.ToSingle(dgvTuning[1, 9].Value.ToString());
-                        Wz2 = TuneVals[iPeriod] * 1e-3f;
-                        Wp = (float)(2 * Math.PI * fd * Wz2);
-                        Wp2 = (float)(2 * Math.PI * fn * Wz2);
+                        Period = TuneVals[iPeriod] * 1e-3f;
+                        Wp = (float)(2 * Math.PI * fd * Period);
+                        Wp2 = (float)(2 * Math.PI * fn * Period);
                         g2 = Wp * Wp / (Wp2 * Wp2);
 
                         a0 = 4 + 4 * Qd * Wp + Wp * Wp;
@@ -224,7 +224,7 @@ namespace LorriLix {
 
             float eps = 0.000001f;
             bool IsCanonical;
-            float b0, b1, b2, a1, a2, Wz2;
+            float b0, b1, b2, a1, a2, Period;
             switch (BiquadSelector) {
                 case "Low-Pass":
                     #region
@@ -233,7 +233,7 @@ namespace LorriLix {
                     b0 = TuneVals[iBqVars + 2];
                     b1 = TuneVals[iBqVars + 3];
                     b2 = TuneVals[iBqVars + 4];
-                    Wz2 = (TuneVals[iPeriod]) * 1e-3f;
+                    Period = (TuneVals[iPeriod]) * 1e-3f;
 
                     IsCanonical = true;
                     // This is the low-pass form only if b0 = b2 = b1/2 within eps.
@@ -255,7 +255,7 @@ namespace LorriLix {
                                 // (a2 - a1/2)/b1 * qu = 4/Wp - 2Q, so this expression gives back
                                 // the Q used in SetBiquad.
                                 qs = ((4 / qu - (a2 - a1 / 2) / b1 * qu) / 2).ToString("F3");
-                                fo = (qu / Wz2 / 2 / Math.PI).ToString("F1");
+                                fo = (qu / Period / 2 / Math.PI).ToString("F1");
                             }
                         }
                     }
@@ -275,7 +275,7 @@ namespace LorriLix {
                     b0 = TuneVals[iBqVars + 2];
                     b1 = TuneVals[iBqVars + 3];
                     b2 = TuneVals[iBqVars + 4];
-                    Wz2 = (TuneVals[iPeriod]) * 1e-3f;
+                    Period = (TuneVals[iPeriod]) * 1e-3f;
 
                     IsCanonical = true;
                     if (Math.Abs(a1 - b1) > eps) IsCanonical = false;
@@ -298,7 +298,7 @@ namespace LorriLix {
                             if (IsCanonical) {
                                 tanWpTs = (float)Math.Sqrt(tanWpTs / 2);
                                 float tanWzTs = (b0 - b2) * r;
-                                float fNotch = (float)(tanWpTs / Wz2 / 2 / Math.PI);
+                                float fNotch = (float)(tanWpTs / Period / 2 / Math.PI);
                                 fn = fNotch.ToString("F1");
                                 // (1 - a2)*r = 4*Wp2/qrp and tanWzTs = fs times that, so this
                                 // yields Q and the next line yields fs, matching rows 7 and 8 as
@@ -323,13 +323,13 @@ namespace LorriLix {
                     b0 = TuneVals[iBqVars + 2];
                     b1 = TuneVals[iBqVars + 3];
                     b2 = TuneVals[iBqVars + 4];
-                    Wz2 = (TuneVals[iPeriod]) * 1e-3f;
+                    Period = (TuneVals[iPeriod]) * 1e-3f;
 
                     IsCanonical = true;
 
-                    string Wp = "?????";
-                    string Wz = "?????";
-                    string g = "?????";
+                    string Fp = "?????";
+                    string Fz = "?????";
+                    string Qn = "?????";
                     string Qd = "?????";
                     if (IsCanonical) {
                         // As in the notch case, r = 16/a0 here, and tanWzTs below becomes 16*g2
@@ -346,22 +346,22 @@ namespace LorriLix {
                                 IsCanonical = tanWzTs >= eps;
                                 if (IsCanonical) {
                                     tanWzTs = (float)Math.Sqrt(16 * tanWpTs * tanWpTs / tanWzTs);
-                                    Wp = (tanWpTs / Wz2 / 2 / 3.1415927f).ToString("F1");
-                                    Wz = (tanWzTs / Wz2 / 2 / 3.1415927f).ToString("F1");
+                                    Fp = (tanWpTs / Period / 2 / 3.1415927f).ToString("F1");
+                                    Fz = (tanWzTs / Period / 2 / 3.1415927f).ToString("F1");
                                     Qd = ((1 - a2) * r / 8 / tanWpTs).ToString("F3");
                                     // This expression reduces to the Qn entered in SetBiquad, so
                                     // row 9 shows Qn again. Rows 6 to 9 map to fd, Qd, fn and Qn.
-                                    g = ((b0 - b2) * r * tanWzTs / 8 / (tanWpTs * tanWpTs)).ToString("F3");
+                                    Qn = ((b0 - b2) * r * tanWzTs / 8 / (tanWpTs * tanWpTs)).ToString("F3");
                                 }
                             }
                         }
                     }
 
                     IsEpsilonCompliant = IsCanonical ? Math.Abs(1 + a1 + a2 - (b0 + b1 + b2)) < eps : true;
-                    dgvTuning[1, 6].Value = Wp + (IsEpsilonCompliant ? "" : "??");
+                    dgvTuning[1, 6].Value = Fp + (IsEpsilonCompliant ? "" : "??");
                     dgvTuning[1, 7].Value = Qd + (IsEpsilonCompliant ? "" : "??");
-                    dgvTuning[1, 8].Value = Wz + (IsEpsilonCompliant ? "" : "??");
-                    dgvTuning[1, 9].Value = g + (IsEpsilonCompliant ? "" : "??");
+                    dgvTuning[1, 8].Value = Fz + (IsEpsilonCompliant ? "" : "??");
+                    dgvTuning[1, 9].Value = Qn + (IsEpsilonCompliant ? "" : "??");
                     #endregion
                     break;
 
@@ -378,16 +378,16 @@ namespace LorriLix {
         private void bgPositionReader_DoWork(object sender, DoWorkEventArgs e) {
             BackgroundWorker worker = sender as BackgroundWorker;
 
-            int Loop = 1;
+            int count = 1;
             while (!worker.CancellationPending) {
                 lock ("bgControlLoopReader") {
                     try {
                         float fPos = Form1.Comm.ReadVar((short)Compiler.Vars.FPOS);
-                        // Loop starts at 1 and grows by 200 per read, passing 10000 after 50 reads
+                        // count starts at 1 and grows by 200 per read, passing 10000 after 50 reads
                         // (1 + 50*200 = 10001) and resetting to 0. The next read reports progress
                         // 1, so Synchronize runs about every 10 s and is skipped on the first
                         // read.
-                        worker.ReportProgress(Loop == 0 ? 1 : 0, new float[] { fPos });
+                        worker.ReportProgress(count == 0 ? 1 : 0, new float[] { fPos });
                     } catch {
                         // NaN marks a failed read; ProgressChanged then disables the position box
                         // instead of showing an old value.
@@ -395,8 +395,8 @@ namespace LorriLix {
                     }
                 }
                 System.Threading.Thread.Sleep(200);
-                Loop += 200;
-                if (Loop >= 10000) Loop = 0;
+                count += 200;
+                if (count >= 10000) count = 0;
             }
         }
 
@@ -727,7 +727,7 @@ namespace LorriLix {
             Form1.Comm.WriteVar(MotionPars[e.RowIndex], Var);
         }
 
-        private void FormPositionLoop_KeyDown(object sender, KeyEventArgs e) {
+        private void FormServoTuning_KeyDown(object sender, KeyEventArgs e) {
             if (e.KeyCode == Keys.D1 || e.KeyCode == Keys.NumPad1) {
                 buttonMoveTo1_Click(sender, null);
             } else if (e.KeyCode == Keys.D2 || e.KeyCode == Keys.NumPad2) {
