@@ -198,15 +198,15 @@ namespace LorriLix
 				// The handler is detached so that filling the grid does not write the same values
 				// back to the controller.
 				dgvConfig.CellValueChanged -= this.dgvConfig_CellValueChanged;
-				dgvConfig[1, 0].Value = (iConfVals[0] & 0x80000) != 0;
-				dgvConfig[1, 1].Value = (iConfVals[0] & 0x40000) != 0;
-				dgvConfig[1, 2].Value = (iConfVals[0] & 0x10000) != 0 ? DriveModes[0] : DriveModes[1];
+				dgvConfig[1, 0].Value = (iConfVals[iStatus] & 0x80000) != 0;
+				dgvConfig[1, 1].Value = (iConfVals[iStatus] & 0x40000) != 0;
+				dgvConfig[1, 2].Value = (iConfVals[iStatus] & 0x10000) != 0 ? DriveModes[0] : DriveModes[1];
 				// Rows 3..5 use bits 1, 2 and 4: set in word 902 means Disable, else set in word
 				// 903 means Active Low, else Active High.
 				for (int i = 3, j = 1; i < 6; i++, j <<= 1)
 				{
-					dgvConfig[1, i].Value = (iConfVals[1] & j) != 0 ? "Disable" :
-						(iConfVals[2] & j) != 0 ? "Active Low" : "Active High";
+					dgvConfig[1, i].Value = (iConfVals[iSafetyDisable] & j) != 0 ? "Disable" :
+						(iConfVals[iSafetyInvert] & j) != 0 ? "Active Low" : "Active High";
 				}
 				for (int i = 0; i < fConfVals.Length; i++)
 				{
@@ -218,7 +218,7 @@ namespace LorriLix
 				// "F0".
 				FeedFormat = V >= 0.9 ? "F0" : V >= 0.09 ? "F1" : V >= 0.009 ? "F2" : V >= 0.0009 ? "F3" : V >= 0.00009 ? "F4" : "F5";
 
-				pictureBoxMNC.Visible = labelMNC.Visible = (iConfVals[0] & 0x20000/*MNotConnected*/) != 0;
+				pictureBoxMNC.Visible = labelMNC.Visible = (iConfVals[iStatus] & 0x20000/*MNotConnected*/) != 0;
 
 				dgvConfig.CellValueChanged += this.dgvConfig_CellValueChanged;
 
@@ -258,7 +258,7 @@ namespace LorriLix
 					if (dgvConfig[1, 2].Value.ToString() == DriveModes[0])
 						p |= (0x10000);
 
-					iConfVals[0] = p;
+					iConfVals[iStatus] = p;
 					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.Status, p }, true);
 				}
 			}
@@ -272,10 +272,10 @@ namespace LorriLix
 					else if (dgvConfig[1, i].Value.ToString() == "Active Low")
 						v[1] |= (uint)j;
 				}
-				Buffer.BlockCopy(v, 0, iConfVals, 1 * 4, 2 * 4);
+				Buffer.BlockCopy(v, 0, iConfVals, iSafetyDisable * 4, 2 * 4);
 				{
-					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.SafetyDisable, iConfVals[1] }, true);
-					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.SafetyInvert, iConfVals[2] }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.SafetyDisable, iConfVals[iSafetyDisable] }, true);
+					Form1.Comm.ExecuteCommand((byte)Communication.Command.Config, 0, new double[] { (short)Compiler.Vars.SafetyInvert, iConfVals[iSafetyInvert] }, true);
 				}
 			}
 			if (n >= 6)
@@ -292,7 +292,7 @@ namespace LorriLix
 					return;
 				}
 				// Row 6 maps to ConfVars[3], so row n uses index n - 3.
-				Form1.Comm.WriteVar(ConfVars[n - 6 + 3], v);
+				Form1.Comm.WriteVar(ConfVars[n - 6 + iENR], v);
 			}
 		}
 
