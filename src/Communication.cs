@@ -345,7 +345,7 @@ namespace LorriLix
             OverrideOtp=64,
         }
 
-        enum Descriptors : byte 
+        public enum Descriptors : byte
         {
             Configuration = 1,
             PartNumber = 2,

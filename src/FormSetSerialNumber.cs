@@ -20,14 +20,12 @@ namespace LorriLix {
                 "You are going to store Part Number (PN) and Serial Number (SN) to a new board."
                 + "\r\nSpecify the same PN and SN exactly as you see on the board sticker, including all zeros and punctuation."
                 + "\r\nDouble check the numbers before clicking Store button, as the stored numbers hardly can be overriden.";
-            // Descriptor 2 is the part number and 3 the serial number, the same indices
-            // SetDescriptor writes.
-            byte[] reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, 2, false);
+            byte[] reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, (byte)Communication.Descriptors.PartNumber, false);
             // The first two reply bytes are skipped and the rest is read as ASCII, so a 7-byte
             // reply gives 5 characters.
             this.textPart.Text = part = reply == null ? null :
                 reply.Length <= 2 ? "" : System.Text.Encoding.ASCII.GetString(reply, 2, reply.Length - 2);
-            reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, 3, false);
+            reply = Form1.Comm.ExecuteCommand((byte)Communication.Command.GetDescriptor, 0, (byte)Communication.Descriptors.SerialNumber, false);
             this.textSerial.Text = serial = reply == null ? null :
                 reply.Length <= 2 ? "" : System.Text.Encoding.ASCII.GetString(reply, 2, reply.Length - 2);
         }
@@ -40,7 +38,7 @@ namespace LorriLix {
                 if (string.IsNullOrEmpty(this.part) || System.Windows.Forms.MessageBox.Show("Part number " + this.part
                             + " was already assigned.\r\nDo you want to change part number to " + part_new + "?",
                             "Override Part Number?", System.Windows.Forms.MessageBoxButtons.YesNo) == DialogResult.Yes) {
-                    if (Form1.Comm.SetDescriptor(2, part_new) != null) {
+                    if (Form1.Comm.SetDescriptor((byte)Communication.Descriptors.PartNumber, part_new) != null) {
                         // The cached value changes only after a successful write.
                         this.part = part_new;
                     } else {
@@ -53,7 +51,7 @@ namespace LorriLix {
                 if (string.IsNullOrEmpty(this.serial) || System.Windows.Forms.MessageBox.Show("Serial number " + this.serial
                             + " was already assigned.\r\nDo you want to change serial number to " + serial_new + "?",
                             "Override Serial Number?", System.Windows.Forms.MessageBoxButtons.YesNo) == DialogResult.Yes) {
-                    if (Form1.Comm.SetDescriptor(3, serial_new) != null) {
+                    if (Form1.Comm.SetDescriptor((byte)Communication.Descriptors.SerialNumber, serial_new) != null) {
                         this.serial = serial_new;
                     } else {
                         System.Windows.Forms.MessageBox.Show("Writing Serial Number failed!",
