@@ -64,8 +64,6 @@ namespace LorriLix
         case (int)Compiler.MachineCode.OpLess: return new PartialExpr( "<", 1 );
         case (int)Compiler.MachineCode.OpMore: return new PartialExpr( ">", 1 );
         case (int)Compiler.MachineCode.OpLessEqu: return new PartialExpr( "<=", 1 );
-        // Code[cC - 2] is the byte two positions before the current one, after If's extra byte was
-        // skipped; the value 109 there makes the body be followed by an else branch.
         case (int)Compiler.MachineCode.OpMoreEqu: return new PartialExpr( ">=", 1 );
         case (int)Compiler.MachineCode.OpAdd: return new PartialExpr( "+", 2 );
         case (int)Compiler.MachineCode.OpSub: return new PartialExpr( "-", 2 );
@@ -218,7 +216,7 @@ namespace LorriLix
       // just past that opcode for the caller.
       while( cC < nC )
       {
-        if( Code[cC] >= 240 )
+        if( Code[cC] >= (int)Compiler.MachineCode.Line0 )
         {
           //newline
           int LN = ( ( Code[cC++] & 0x0F ) << 8 ) + Code[cC++];
@@ -280,7 +278,9 @@ namespace LorriLix
             cS++;
             Expr += Decompile1();
             Indent--;
-            if( Code[cC - 2] == 109 )
+            // Code[cC - 2] is the byte two positions before the current one, after IfElse's extra
+            // byte was skipped; IfElse there makes the body be followed by an else branch.
+            if( Code[cC - 2] == (int)Compiler.MachineCode.IfElse )
             {
               //else
               Expr += Indentation() + "else\r\n";
