@@ -532,7 +532,7 @@ namespace LorriLix
             // The first move to Pars[0] was queued by the click handler, so the loop alternates
             // starting with Pars[1].
             int c = 1; // start with position 2
-            bool n = false;
+            bool fail = false;
             while (!bgBackAndForce.CancellationPending)
             {
                 while (!bgBackAndForce.CancellationPending)
@@ -541,25 +541,25 @@ namespace LorriLix
                     // Vars 900 and 901 are read as floats, but their bits are status words.
                     // BlockCopy reinterprets the 8 bytes as two UInt32 values without conversion.
                     v = Form1.Comm.ReadVars(new Int16[] { (short)Compiler.Vars.Status, (short)Compiler.Vars.ProgStatus });
-                    if (v == null) { n = true; break; }
+                    if (v == null) { fail = true; break; }
                     Buffer.BlockCopy(v, 0, s, 0, 8);
                     // Any value of 100 or more in the upper 16 bits of word 1 stops the loop, as
                     // does a failed read. Either way the worker ends and the button text is
                     // restored.
                     if ((s[1] >> 16) >= 100)
                     {
-                        n = true; break;
+                        fail = true; break;
                     }
                     // The loop polls every 50 ms until bit 3 clears, and only then starts the
                     // pause from txtDelay.
                     if ((s[0] & 0x8) == 0) break;
                     Thread.Sleep(50);
                 }
-                if (n || bgBackAndForce.CancellationPending) return;
+                if (fail || bgBackAndForce.CancellationPending) return;
                 // The delay is in ms. A negative value makes Thread.Sleep throw, which ends the
                 // worker.
                 Thread.Sleep((int)Pars[2]);
-                if (n || bgBackAndForce.CancellationPending) return;
+                if (fail || bgBackAndForce.CancellationPending) return;
                 Form1.Comm.ExecuteCommand((byte)Communication.Command.Move, 0, Pars[c], false); // move to new position and don't wait for queue slot
                 c = c != 0 ? 0 : 1;
             }

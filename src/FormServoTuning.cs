@@ -402,11 +402,11 @@ namespace LorriLix {
 
         private void bgPositionReader_ProgressChanged(object sender, ProgressChangedEventArgs e) {
             lock ("bgControlLoopReader") {
-                float[] aParamOut = (float[])e.UserState;
-                if (float.IsNaN(aParamOut[0])) {
+                float[] pos = (float[])e.UserState;
+                if (float.IsNaN(pos[0])) {
                     txtFPos.Enabled = false;
                 } else {
-                    txtFPos.Text = aParamOut[0].ToString(FeedFormat);
+                    txtFPos.Text = pos[0].ToString(FeedFormat);
                     txtFPos.Enabled = true;
                     if (e.ProgressPercentage == 1) {
                         Synchronize();
